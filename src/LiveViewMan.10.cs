@@ -17,18 +17,14 @@ using CommonCustomControlLib;
 using XScreenCtrl;
 using VirtualMatrixControl;
 using LogLib;
-using LogLibManager;
-using EventViewMan;
 
 using Microsoft.Win32;
 using System.Xml.Serialization;
 using System.Xml.XPath;
-using ctlSecurityLib.POCDisplay;
 using CommonCustomControlLib.CustomControls.Event;
 
 using CommonMessageForms;
 using System.Windows.Forms.Integration;
-using Mouse6D;
 
 namespace DllLiveViewMan
 {
@@ -283,10 +279,8 @@ namespace DllLiveViewMan
        
         // set invoke function
         private delegate void DelegateChangeEposUi();
-        private delegate void DeleEvt_ControlToTree(CommonLib.Control.ControllerCtrl ctrl);
         private delegate int DeleSVMImportMonitor(RequestObj ResObj);
         private delegate void Del_ResetButton(object sender, EventArgs e);
-        private delegate void SetNotifyConfirmedStatusDelegate(CommonLib.EventObj EvtObj);
         private delegate void DelegateCheckTreeControl(RequestObj ReqObj);
         private delegate void DelegateAddPosReceipt(UInt32 posId, MetaFrame metadata);
         private delegate void DelePTZAthorityForm(int MessageNum);

@@ -9,35 +9,21 @@ using System.Windows;
 
 using CommonCustomControlLib;
 using CommonCustomControlLib.CustomControls;
-using CommonCustomControlLib.CustomControls.Tree;
 using CommonCustomControlLib.CustomControls.Event;
-using CommonCustomControlLib.CustomControls.Tabs;
-using CommonCustomControlLib.CustomControls.Buttons;
-using CommonCustomControlLib.CustomControls.SplitContainers;
-using CommonCustomControlLib.CustomControls.Tile;
 
 using CommonLib;
 using CommonLib.Channels;
-using CommonLib.IManager;
-using CommonLib.Controls;
 using CommonLib.Control;
 using CommonMenuControlLib;
 using CommonModuleLib;
 using CommonMultiMonitor;
-using SplitterType = CommonCustomControlLib.CustomControl;
 using XScreenCtrl;
-using DllEventViewMan;
 using System.Windows.Forms.Integration;
 using XTile;
 using BaseConfig = CommonLib.Channels.BaseConfig;
 using CommonCustomControlLib.WPFControls.ReceiptControls;
-using CommonCustomControlLib.CustomControls.Frames;
-using CommonCustomControlLib.WPFControls.ReceiptControls.Forms;
 using CommonCustomControlLib.WPFControls.ReceiptControls.EventArguments;
 using CommonMessageForms;
-using VvmSplitContainer = CommonCustomControlLib.CustomControls.SplitContainers.HorizontalVerticalSplitContainer;
-using System.Windows.Media;
-using System.Windows.Media.Effects;
 namespace DllLiveViewMan
 {
     public partial class LiveViewMan : DockingCustomForm

@@ -4,27 +4,17 @@ using System.Drawing;
 using System.Windows.Forms;
 using CommonLib;
 using CommonLib.Channels;
-using CommonLib.Setting;
 using CommonCustomControlLib;
 using CommonMessageForms;
 using System.Diagnostics;
 using CommonLib.Control;
 using System.Drawing.Imaging;
-using DLL_EventViewMan.Structures;
 using CommonCustomControlLib.CustomControls.Event;
-using DLL_EventViewMan;
 using System.Windows.Forms.Integration;
-using CommonCustomControlLib.CustomControls.GroupControl;
-using PanoramaLayoutMediator;
 using System.Net.Sockets;
-using DllLiveViewMan.BroadCast;
-using CommonLib.Channels.POS;
 using System.Threading;
 using XScreenCtrl;
-using CommonCustomControlLib.Properties;
-using CommonLib.Userauthority;
 using System.Runtime.InteropServices;
-using CommonLib.Control.LogControls;
 namespace DllLiveViewMan
 {
     public partial class LiveViewMan : DockingCustomForm
@@ -634,7 +624,6 @@ namespace DllLiveViewMan
         }
 
 
-        bool m_bIsMax = false;
         private void ExcuteFullScreen()
         {
             // The pre-full-screen geometry is saved only on entry, so repeated calls while already

@@ -7,18 +7,15 @@ using System.Threading;
 using CommonLib;
 using CommonLib.Control;
 using CommonLib.Channels;
-using CommonLib.VMD;
 using CommonLib.SVM;
 using CommonMessageForms;
 using XScreenCtrl;
 using CommonCustomControlLib;
 using CommonModuleLib;
-using DllEventViewMan;
 using XTile;
 using CommonMenuControlLib;
 using CommonMultiMonitor;
 using PanoramaLayout;
-using CommonLib.Sequence;
 
 namespace DllLiveViewMan
 {

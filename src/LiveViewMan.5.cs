@@ -6,18 +6,12 @@ using System.Threading;
 using System.Xml.Serialization;
 using System.Xml.XPath;
 using CommonLib;
-using CommonLib.Sys;
 
-using CommonLib.IManager;
-using CommonLib.Message;
-using CommonLib.CommonInlineFunc;
 using CommonLib.Control;
 using CommonLib.Channels;
 using CommonLib.SVM;
-using CommonLib.Streaming;
 using CommonCustomControlLib;
 using CommonCustomControlLib.CustomControls.Event;
-using CommonCustomControlLib.CustomControls.Thumbnail;
 using CommonModuleLib;
 
 using CommonMenuControlLib;

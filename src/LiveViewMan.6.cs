@@ -9,11 +9,8 @@ using CommonLib.Control;
 using CommonMenuControlLib;
 using CommonMessageForms;
 using CommonMultiMonitor;
-using DllEventViewMan;
 using LogLib;
-using PanoramaLayoutMediator;
 using VirtualMatrixControl;
-using XmlLib;
 using XScreenCtrl;
 
 namespace DllLiveViewMan

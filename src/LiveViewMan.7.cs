@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Drawing;
 
 using CommonMessageForms;
-using DllEventViewMan;
 using CommonLib;
 using System.Threading;
 using System.Runtime.InteropServices;
@@ -13,9 +12,7 @@ using XScreenCtrl;
 
 using XTile;
 
-using CommonLib.IManager;
 using CommonLib.Control;
-using CommonLib.Infra;
 using LogLib;
 using CommonCustomControlLib.CustomControls.Event;
 
@@ -23,9 +20,7 @@ using PanoramaLayout;
 using CommonModuleLib;
 using CommonMenuControlLib;
 using VirtualMatrixControl;
-using VirtualMatrixControl.XVirtualMatrix;
 using CommonCustomControlLib;
-using CommonMessageForms.Event;
 
 namespace DllLiveViewMan
 {

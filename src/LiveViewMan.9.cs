@@ -10,13 +10,10 @@ using CommonLib.Channels;
 using CommonLib.Channels.Entities;
 using CommonCustomControlLib;
 using CommonMenuControlLib;
-using DllEventViewMan;
 using XScreenCtrl;
 using Microsoft.Win32;
 
-using Log;
 
-using DllLiveViewMan.Config;
 
 namespace DllLiveViewMan
 {

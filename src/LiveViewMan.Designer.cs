@@ -471,7 +471,7 @@ namespace DllLiveViewMan
             // 
             // LiveViewMan
             // 
-            this.Icon = global::DllLiveViewMan.Properties.Resources.iPOLiS;
+            this.Icon = global::DllLiveViewMan.Properties.Resources.dalbeRex;
             this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(56)))), ((int)(((byte)(56)))), ((int)(((byte)(56)))));
@@ -517,7 +517,6 @@ namespace DllLiveViewMan
             this.FormUpper.ResumeLayout(false);
             this.ResumeLayout(false);
         }
-        private System.Windows.Forms.Panel FullPanel;
         #endregion
 
     }

@@ -1,17 +1,11 @@
 using CommonCustomControlLib;
 using CommonCustomControlLib.CustomControls;
 using CommonCustomControlLib.CustomControls.Event;
-using CommonCustomControlLib.CustomControls.Tree;
 using CommonCustomControlLib.WPFControls.ReceiptControls;
 using CommonCustomControlLib.WPFControls.ReceiptControls.View;
 using CommonLib;
 using CommonLib.Channels;
 using CommonLib.Control;
-using CommonLib.eNVR;
-using CommonLib.Network;
-using CommonLib.Resource;
-using CommonLib.Workspace;
-using CommonLib.XProtocol;
 using CommonMenuControlLib;
 using CommonMessageForms;
 using CommonModuleLib;
@@ -258,6 +252,214 @@ namespace DllLiveViewMan
         private OneBtnForm WaranMsg = null;
 
         private ThumbnailViewForm m_ThumbnailPreviewForm;
+
+        public LiveViewMan()
+        {
+            // The mode containers exist before the designer code, whose resize handlers lay them out.
+            m_miniVMMSplitContainer = new SplitContainer();
+            m_PosContainer = new SplitContainer();
+            m_BroadCastSpliter = new SplitContainer();
+
+            InitializeComponent();
+
+            m_nManType = MAN_TYPE.LVM;
+            m_DataCenter = DataCenter.GetInstance();
+
+            // The main screen is screen 1 and always the first of m_lstScreen.
+            m_xScreen.nScreenID = 1;
+            m_lstScreen.Add(m_xScreen);
+            m_xScreen.OnNotifySelectedTileStatus += new NotifySelectedTile(OnSelectedTile);
+            m_xScreen.OnNotifyAlarmInClick += new NotifyAlarmInClick(m_xScreen_OnNotifyAlarmInClick);
+            m_xScreen.DeleChangeList = new XScreen.ChangeListDelegate(Goto_LinkedMap);
+            m_xScreen.DelReqLinkedEventMap = new XScreen.ReqLinkedEventMapDelegate(Req_LinkedEventMap);
+            m_xScreen.DeleNotifyPtz = new XScreen.NotifyPtzDelegate(NotifyPtz);
+
+            // 좌측 트리와 PTZ 패널
+            m_TreeCtrl = new MenuComponent();
+            m_TreeCtrl.Dock = DockStyle.Fill;
+            m_TreeCtrl.LoadPanoramaLayout += new DeleLoadPanoramaLayout(LoadPanoramaLayout);
+            m_TreeCtrl.LayoutItemDrag += new EventHandler(LayoutItemDrag);
+            m_VerTreeFrame.Panel1.Controls.Add(m_TreeCtrl);
+
+            // 이벤트 리스트: the column widths, row height and font size saved by SaveUIStatus
+            for (int i = 0; i < m_DataListView.GetColumnCount(); i++)
+            {
+                m_DataListView.Columns[i].Width = GetDataListViewWidth(m_DataListView.GetColumnHeaderTag(i), m_DataListView.GetColumnWidth(i));
+            }
+            m_DataListView.ItemHeight = GetDataListViewWidth("LIVE_LIST_HEIGHT", m_DataListView.ItemHeight);
+            m_DataListView.FontSize = GetDataListViewFloatValue("LIVE_LIST_FONT_SIZE", m_DataListView.FontSize);
+            m_LogManager = new InsertLog(m_DataListView, RealTimeEvtScrollTree, ThumbnailList);
+            SetFederationConfiguration();
+            m_DataListView.DataListViewEx_ColumnHeaderMouseClick += new DataGridViewCellMouseEventHandler(m_DataListView_DataListViewEx_ColumnHeaderMouseClick);
+            m_DataListView.DataListViewEx_CellMouseClick += new DataGridViewCellMouseEventHandler(ShowContextMenu);
+            m_DataListView.RowDrag += new EventHandler(EventListItemDrag);
+            m_DataListView.LogDrag += new EventHandler(OnLogListDrag);
+
+            // Item texts are set in SetComponentLanguage.
+            m_ContextMenu = new ContextMenuStrip();
+            m_ContextMenu.Items.Add("", null, new EventHandler(ShowInstantPlayer));
+            m_ContextMenu.Items.Add("", null, new EventHandler(ShowInstantViewer));
+
+            LiveMenu.SequenceEvent += new EventHandler(LiveMenu_SequenceEvent);
+            LiveMenu.ControlEvent += new EventHandler(LiveMenu_ControlEvent);
+            LiveMenu.StartPosEvent += new EventHandler(OnLiveMenuStartPosEvent);
+            LiveMenu.BroadCaseEvent += new EventHandler(ViewMenu_BroadCaseEvent);
+            LiveMenu.VMMRunEvent += new EventHandler(ViewMenu_VMMRunEvent);
+            ViewMenu.ControlEvent += new EventHandler(ViewMenu_ControlEvent);
+            ViewMenu.MenuLockEvent += new EventHandler(MenuLock_Event);
+            ViewMenu.SeqPlayPopupEvent += new EventHandler(ViewMenu_SeqPlayPopupEvent);
+            ViewMenu.BroadCaseEvent += new EventHandler(ViewMenu_BroadCaseEvent);
+            ViewMenu.VMMRunEvent += new EventHandler(ViewMenu_VMMRunEvent);
+            this.UnDoFullScreenEvent += new EventHandler(LiveViewMan_UnDoFullScreenEvent);
+
+            // 메뉴 숨기기 버튼: each raises HideEvent with its Tag
+            ViewMenu.HideTopHeaderArrow.Tag = "Above";
+            m_Framedown.Tag = "Below";
+            m_FrameLeft.Tag = "Side";
+            ViewMenu.HideTopHeaderArrow.HideEvent += new EventHandler(HideWindow_HideEvent);
+            m_Framedown.HideEvent += new EventHandler(HideWindow_HideEvent);
+            m_FrameLeft.HideEvent += new EventHandler(HideWindow_HideEvent);
+
+            // 음성방송
+            NO_DEVICE = AudioDevicePanel.NO_DEVICE;
+            MIC_USE_SUCCESS = AudioDevicePanel.MIC_USE_SUCCESS;
+            CAPTURE_BUFFER_CREATE_FAILED = AudioDevicePanel.CAPTURE_BUFFER_CREATE_FAILED;
+            m_BroadCastCtrl = new MenuComponent();
+            m_BroadCastCtrl.Dock = DockStyle.Fill;
+            m_BroadCastCtrl.AudioDevicePanel.Dock = DockStyle.Fill;
+            m_BroadCastCtrl.Controls.Add(m_BroadCastCtrl.AudioDevicePanel);
+            m_BroadCastCtrl.AudioDevicePanel.BringToFront();
+            m_BroadCastCtrl.AudioDevicePanel.ResetEvent += new EventHandler(ResetButton);
+            m_btnStartBroadCast = new CustomButtonEx();
+            m_btnStartBroadCast.Image = Properties.Resources.AudioBroadCast_player_Play;
+            m_btnStartBroadCast.Size = new Size(27, 23);
+            m_btnStartBroadCast.MouseClick += new MouseEventHandler(m_btnStartBroadCast_MouseClick);
+            m_btnStopBroadCast = new CustomButtonEx();
+            m_btnStopBroadCast.Image = Properties.Resources.AudioBroadCast_player_Stop;
+            m_btnStopBroadCast.Size = new Size(27, 23);
+            m_btnStopBroadCast.Location = new Point(30, 0);
+            m_btnStopBroadCast.MouseClick += new MouseEventHandler(m_btnStopBroadCast_MouseClick);
+            m_btnMike = new CustomButtonEx();
+            m_btnMike.Image = Properties.Resources.AudioBroadCast_player_Mic;
+            m_btnMike.Size = new Size(27, 23);
+            m_btnMike.Location = new Point(60, 0);
+            m_btnMike.MouseClick += new MouseEventHandler(m_btnMike_MouseClick);
+            SoundControlPanel = new Panel();
+            SoundControlPanel.Dock = DockStyle.Bottom;
+            SoundControlPanel.Height = 25;
+            SoundControlPanel.Controls.AddRange(new Control[] { m_btnStartBroadCast, m_btnStopBroadCast, m_btnMike });
+            SoundControlPanel.Paint += new PaintEventHandler(SoundControlPanel_Paint);
+            m_BroadCastSpliter.Size = new Size(m_VerTreeFrame.Panel2.Width, m_VerTreeFrame.Panel2.Height - 34);
+            m_BroadCastSpliter.Location = new Point(3, 34);
+            m_BroadCastSpliter.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            m_BroadCastSpliter.SplitterDistance = 250;
+            m_BroadCastSpliter.FixedPanel = FixedPanel.Panel1;
+            m_BroadCastSpliter.Panel1.Controls.Add(m_BroadCastCtrl);
+            m_BroadCastSpliter.Panel1.Controls.Add(SoundControlPanel);
+            m_BroadCastSpliter.Panel2.SizeChanged += new EventHandler(m_BroadCastSpliter_SizeChanged);
+
+            // ePOS: the terminal tree with the receipt list under it
+            m_EPosCtrl = new MenuComponent();
+            m_EPosCtrl.Dock = DockStyle.Fill;
+            m_ReceiptListControl = new ReceiptListControl();
+            m_ElementHostReceiptList = new ElementHost();
+            m_ElementHostReceiptList.Child = m_ReceiptListControl;
+            m_ElementHostReceiptList.Dock = DockStyle.Bottom;
+            m_ElementHostReceiptList.Height = 200;
+            m_EPosCtrl.Controls.Add(m_ElementHostReceiptList);
+            m_EPosCtrl.CustomPosTreeview.treeView.BeforeCheck += new TreeViewCancelEventHandler(OnEposTreeViewBeforeCheck);
+            m_EPosCtrl.CustomPosTreeview.treeView.NodeMouseDoubleClick += new TreeNodeMouseClickEventHandler(OnEposTreeViewNodeMouseDoubleClick);
+            m_EPosCtrl.CustomPosTreeview.NodeDrag += new DeleNodeDrag(OnTreeViewNodeDrag);
+            m_ReceiptListControl.Notify_ReceiptSelected += OnReceiptListControlNotify_ReceiptSelected;
+            m_ReceiptListControl.Notify_ReceiptRemoved += OnReceiptListControlNotify_ReceiptRemoved;
+            m_ReceiptListControl.MouseDoubleClick += OnReceiptListControlMouseDoubleClick;
+            m_PosContainer.Size = new Size(m_VerTreeFrame.Panel2.Width - 3, m_VerTreeFrame.Panel2.Height - 34);
+            m_PosContainer.Location = new Point(3, 34);
+            m_PosContainer.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            m_PosContainer.FixedPanel = FixedPanel.Panel2;
+            m_PosContainer.SplitterDistance = Math.Max(m_PosContainer.Width - 250, 0);
+            m_PosContainer.Panel1.SizeChanged += new EventHandler(OnPosContainerSizeChanged);
+
+            // 미니 VMM
+            m_MiniVMM = new MiniVirualMatrixManager();
+            CreateVMMConatiner();
+            m_MiniVMM.MonitorCellClicked += new EventHandler(VMController_MonitorCellClicked);
+            m_PanoramaLayoutMediator = new PanoramaLayoutMediator();
+
+            // 키보드: PTZ keys and Alt+digits shortcuts reach the form through its message filter
+            m_LIveViewerKeyEventHandler = new WinMsgHandler(this);
+            m_LIveViewerKeyEventHandler.deleFunction_Request = new WinMsgHandler.DeleFunction_Request(LiveViewMan_KeyDown);
+            m_LIveViewerKeyEventHandler.deleSystemKeyEvent = new WinMsgHandler.DeleSystmeKeyEvent(LiveViewMan_SystemKeyEvent);
+            Application.AddMessageFilter(m_LIveViewerKeyEventHandler);
+
+            InitializeAvailableXScreenID();
+            SetDefaultFont();
+        }
+
+        private void FormBody_Paint(object sender, PaintEventArgs e)
+        {
+        }
+
+        private void m_HorTopFrame_Panel2_Paint(object sender, PaintEventArgs e)
+        {
+        }
+
+        private void BottomFrameBgPanel_Paint(object sender, PaintEventArgs e)
+        {
+        }
+
+        private void FormBody_SizeChanged(object sender, EventArgs e)
+        {
+            // The bottom frame and the mode containers follow the body as when the splitter moves.
+            m_HorTopFrame_SplitterMoved(sender, null);
+        }
+
+        private void m_VerTreeFrame_SplitterMoved(object sender, SplitterEventArgs e)
+        {
+            Panel2_SizeChanged(sender, e);
+        }
+
+        private void Panel2_SizeChanged(object sender, EventArgs e)
+        {
+            // The mode containers below LiveMenu fill the right panel, as after a hide toggle.
+            m_miniVMMSplitContainer.Size = new Size(m_VerTreeFrame.Panel2.Width, m_VerTreeFrame.Panel2.Height - 38);
+            m_PosContainer.Size = new Size(m_VerTreeFrame.Panel2.Width - 3, m_VerTreeFrame.Panel2.Height - 38);
+            m_BroadCastSpliter.Size = new Size(m_VerTreeFrame.Panel2.Width, m_VerTreeFrame.Panel2.Height - 38);
+        }
+
+        private void ThumbnailList_ThumbnailDoubleClick(object sender, EventArgs e)
+        {
+            // The thumbnail's event opens in the instant player on this form's monitor.
+            EventLogTagObj evtTag = sender as EventLogTagObj;
+            if (evtTag == null)
+                return;
+
+            evtTag.MonitorRect = Screen.FromControl(this).Bounds;
+            RequestObj req = new RequestObj();
+            req.m_lstData.Add(evtTag);
+            req.m_nCommand = REQ_TYPE.PLAY_EVENT_MESSAGE;
+            Request(ref req);
+        }
+
+        private void ThumbnailList_ViewThumbnailClick(object sender, EventArgs e)
+        {
+            // One preview window is reused; it shows the clicked thumbnail's image.
+            if (m_ThumbnailPreviewForm == null || m_ThumbnailPreviewForm.IsDisposed)
+            {
+                m_ThumbnailPreviewForm = new ThumbnailViewForm();
+            }
+            m_ThumbnailPreviewForm.BackgroundImage = sender as Image;
+            m_ThumbnailPreviewForm.Location = Cursor.Position;
+            m_ThumbnailPreviewForm.Show();
+        }
+
+        private void ThumbnailList_HideViewThumnail(object sender, EventArgs e)
+        {
+            if (m_ThumbnailPreviewForm != null)
+            {
+                m_ThumbnailPreviewForm.Hide();
+            }
+        }
 
         public void ShowMessageBox(string strText)
         {
@@ -594,6 +796,18 @@ namespace DllLiveViewMan
             };
             // The caller blocks until the UI thread has finished adding the receipt.
             EndInvoke(BeginInvoke(action));
+        }
+
+        private void RequestMetaDataOpen(Epos epos)
+        {
+            RequestObj refReq = new RequestObj();
+            refReq.m_nCommand = REQ_TYPE.REQ_META_DATA_OPEN;
+            MediaReq bufMediaReqObj = new MediaReq();
+            bufMediaReqObj.Uuid = epos.Uuid;
+            bufMediaReqObj.ParentUuid = epos.ParentUuid;
+            bufMediaReqObj.m_nStreamType = STREAM_TYPE.ST_META;
+            refReq.m_lstData.Add(bufMediaReqObj);
+            Request(ref refReq);
         }
 
         private void RequestMetaDataClose(Epos epos)

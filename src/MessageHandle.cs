@@ -4,13 +4,11 @@ using System.Linq;
 using System.Windows.Forms;
 
 using CommonLib;
-using CommonLib.IManager;
 using CommonModuleLib;
 using LogLib;
 using XScreenCtrl;
 using CommonCustomControlLib;
 using CommonLib.Control;
-using CommonLib.Function.Log;
 using CommonLib.Channels;
 using CommonLib.Channels.Entities; // for postype enum
 
