@@ -59,6 +59,7 @@ namespace CommonMenuControlLib
             bt.Text = strText;
             bt.AutoSize = true;
             bt.Name = strText;
+            bt.ForeColor = Color.White;
             if (handler != null)
                 bt.Click += handler;
             m_ButtonPanel.Controls.Add(bt);

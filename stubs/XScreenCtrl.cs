@@ -60,6 +60,19 @@ namespace XScreenCtrl
 
         private Layout m_Layout = new Layout { m_lstCamGUID = new Guid[1] };
 
+        public XScreen()
+        {
+            DoubleBuffered = true;
+            MouseClick += (s, e) => SelectTileAt(e.Location);
+        }
+
+        private void SelectTileAt(Point pt)
+        {
+            int nColumn = (int)Math.Ceiling(Math.Sqrt(m_Layout.m_lstCamGUID.Length));
+            int nRow = (m_Layout.m_lstCamGUID.Length + nColumn - 1) / nColumn;
+            SelectTileWithTileIndex(pt.Y * nRow / Math.Max(Height, 1) * nColumn + pt.X * nColumn / Math.Max(Width, 1));
+        }
+
         public SCREEN_MODE nScreenMode { get { return m_Layout.m_nScreenMode; } }
 
         public static int GetTileCount(LAYOUT_PATTERN nPattern)
@@ -104,6 +117,7 @@ namespace XScreenCtrl
             Array.Resize(ref m_Layout.m_lstCamGUID, Math.Max(GetTileCount(layout.m_nPattern), layout.m_lstCamGUID.Length));
             m_nLayoutUID = layout.Uuid;
             nSelectedTileIndex = 0;
+            Invalidate();
         }
 
         public void SetLayoutPattern(LAYOUT_PATTERN nPattern)
@@ -111,6 +125,7 @@ namespace XScreenCtrl
             m_Layout.m_nPattern = nPattern;
             Array.Resize(ref m_Layout.m_lstCamGUID, GetTileCount(nPattern));
             nSelectedTileIndex = Math.Min(nSelectedTileIndex, m_Layout.m_lstCamGUID.Length - 1);
+            Invalidate();
         }
 
         public void SetSequence(bool bStart) { bSequence = bStart; }
@@ -141,6 +156,7 @@ namespace XScreenCtrl
                 nTile++;
             }
             OnMediaRequest?.Invoke(this, lstMediaReq);
+            Invalidate();
         }
 
         public void MediaClose_AllTiles(bool bKeepLayout)
@@ -195,6 +211,7 @@ namespace XScreenCtrl
                 return;
             nSelectedTileIndex = nIndex;
             bSelectedScreen = true;
+            Invalidate();
             OnNotifySelectedTileStatus?.Invoke(this, new TileEventArgs { Status = GetSelectedTileStatus(), nScreenID = nScreenID });
         }
 
@@ -210,7 +227,24 @@ namespace XScreenCtrl
         public int OnEvent(EventObj EvtObj) { m_lstEvent.Add(EvtObj); return 0; }
         public int OnMedia(MediaObj MedObj) { m_lstMedia.Add(MedObj); return 0; }
 
-        public void SetPanoramaLayoutPTZArea(Rectangle rect, bool bValid) { PanoramaPTZArea = rect; }
+        public void SetPanoramaLayoutPTZArea(Rectangle rect, bool bValid) { PanoramaPTZArea = rect; Invalidate(); }
+
+        /// <summary>No video: each tile is drawn as a box with its camera's name, the selected one outlined.</summary>
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            int nCount = m_Layout.m_lstCamGUID.Length;
+            int nColumn = (int)Math.Ceiling(Math.Sqrt(nCount));
+            int nRow = (nCount + nColumn - 1) / nColumn;
+            int nWidth = Width / nColumn, nHeight = Height / nRow;
+            for (int i = 0; i < nCount; i++)
+            {
+                Rectangle rect = new Rectangle(i % nColumn * nWidth, i / nColumn * nHeight, nWidth - 1, nHeight - 1);
+                BaseUnit cam = DataCenter.GetInstance().GetChannel(m_Layout.m_lstCamGUID[i]);
+                e.Graphics.DrawRectangle(bSelectedScreen && i == nSelectedTileIndex ? Pens.Orange : Pens.Gray, rect);
+                e.Graphics.DrawString(cam == null ? (i + 1).ToString() : cam.Name, Font, Brushes.White, rect.X + 4, rect.Y + 4);
+            }
+        }
 
         public void HoldXScreenDisplay() { CallLog.Add("HoldXScreenDisplay"); }
         public void SetParam(int nDisplayOSD, int nDateFormat, int nTimeFormat, bool bViewCamName2, bool bKeepAspectRatio, int nEventSingleMode,
