@@ -42,9 +42,9 @@ namespace DllLiveViewMan
                 if (m_EPosCtrl.CustomPosTreeview.treeView.Nodes.Count > 0)
                     m_EPosCtrl.CustomPosTreeview.treeView.SelectedNode = null;
             });
-            // BeginInvoke runs the selection clear on the UI thread. EndInvoke waits for it, so
-            // the node scan below starts only after the selection is cleared.
-            this.EndInvoke(this.BeginInvoke(clearSelection));
+            // Invoke runs the selection clear on the UI thread and waits for it, so the node scan
+            // below starts only after the selection is cleared.
+            this.Invoke(clearSelection);
 
             List<Guid> lstRecorderUID = new List<Guid>();
             // A null or empty data list leaves lstRecorderUID empty, so no terminal is closed.

@@ -75,9 +75,7 @@ namespace DllLiveViewMan
             else if(m_bPosOn)
             {
                 m_xScreen.HoldXScreenDisplay();
-                // In this branch the size is applied to m_xScreen, not to m_LiveSplitContainer as
-                // in the other branches.
-                m_xScreen.Size = new Size(m_PosContainer.Panel1.Width - 3, m_PosContainer.Panel1.Height);                                               
+                m_LiveSplitContainer.Size = new Size(m_PosContainer.Panel1.Width - 3, m_PosContainer.Panel1.Height);                                               
                 m_PosContainer.Panel1.Controls.Add(m_LiveSplitContainer);             
             }
             else
@@ -92,9 +90,8 @@ namespace DllLiveViewMan
                 m_VerTreeFrame.Panel2.Controls.Add(m_LiveSplitContainer);
             }
             // Secondary monitors are asked to leave full screen only when at least one of them is
-            // in it, and only after the user confirms. If m_frmMonitor is null, this reaches
-            // .Length and throws.
-            if (m_frmMonitor.Length > 0)
+            // in it, and only after the user confirms.
+            if (m_frmMonitor != null && m_frmMonitor.Length > 0)
             {
                 bool bExist = false;
                 for (int i = 0; i < m_frmMonitor.Length; i++)
@@ -477,8 +474,7 @@ namespace DllLiveViewMan
         /// </summary>
         public int GetMaxTileNumber(LAYOUT_PATTERN _layout)
         {
-            // Patterns not listed here return 1. The 8x8 pattern returns 56, not 64, so it does
-            // not round-trip through SetLayOutPatternByTileNum: 56 maps back to 1x1.
+            // Patterns not listed here return 1.
             int nNum = 1;
             if (_layout == LAYOUT_PATTERN.LAYOUT_1_1)
             {
@@ -570,7 +566,7 @@ namespace DllLiveViewMan
             }
             else if (_layout == LAYOUT_PATTERN.LAYOUT_8_8)
             {
-                nNum = 56;
+                nNum = 64;
                 return nNum;
             }
             return nNum;

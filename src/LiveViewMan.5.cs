@@ -65,6 +65,7 @@ namespace DllLiveViewMan
                 if (Sys != null)
                 {
                     m_nCurLanguageType = Sys.m_nLanguage;
+                    m_nMonitorCount = Sys.m_Monitor.Length;
 
                     m_xScreen.SetParam(Sys.m_nDisplayOSD
                                                                     , Sys.m_nDateFormat

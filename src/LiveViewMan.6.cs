@@ -28,6 +28,7 @@ namespace DllLiveViewMan
             // Settings are applied only for a system update whose first item is a SystemInfo.
             if (si != null && EvtObj.m_nSubCommand == SUB_EVENT_TYPE.SUB_EVENT_UPDATE_SYSTEM)
             {
+                m_nMonitorCount = si.m_Monitor.Length;
                 // 언어 리소스 변경
                 if (m_nCurLanguageType != si.m_nLanguage)
                 {

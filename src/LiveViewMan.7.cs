@@ -337,9 +337,8 @@ namespace DllLiveViewMan
                 case EVENT_TYPE.MONITOR_PTZ_CONTROL: // PTZ
                     Evt_PtzControl(EvtObj);
                     
-                    // Every monitor window gets the PTZ event, so m_frmMonitor must be non-null
-                    // with no null entries here.
-                    for (int i = 0; i < m_frmMonitor.Length; i++)
+                    // Every monitor window, if any, gets the PTZ event.
+                    for (int i = 0; m_frmMonitor != null && i < m_frmMonitor.Length; i++)
                     {
                         m_frmMonitor[i].OnEvent(EvtObj);
                     }

@@ -466,10 +466,8 @@ namespace DllLiveViewMan
                 }
             }
 
-            // Monitor windows get the same zoom tooltips and button state only on screen 1;
-            // windows for other screens are always disabled.
-            if (args.nScreenID == 1)
-            { 
+            // The monitor window showing the selected screen gets the same zoom tooltips and button
+            // state; the other monitor windows are disabled.
             if (m_frmMonitor != null)
             {
                     for (int i = 0; i < m_frmMonitor.Length; i++)
@@ -501,7 +499,6 @@ namespace DllLiveViewMan
                             m_frmMonitor[i].MonitorMenu.ActivateButtonControlState(false, args);
                     }
                 }
-            }
             }
 
             // Only one screen is marked selected; it is then handed to the tree control.

@@ -117,7 +117,7 @@ namespace DllLiveViewMan
 
         private USER_CAP m_UserCap;
 
-        private uint m_xScreenID = uint.MaxValue;
+        private uint m_xScreenID = 2;
 
         private bool m_bIsMax = false;
 
@@ -795,7 +795,7 @@ namespace DllLiveViewMan
                 m_ReceiptListControl.AddReceipt(posId.ToString(), posName, metadata);
             };
             // The caller blocks until the UI thread has finished adding the receipt.
-            EndInvoke(BeginInvoke(action));
+            Invoke(action);
         }
 
         private void RequestMetaDataOpen(Epos epos)
@@ -917,12 +917,19 @@ namespace DllLiveViewMan
             {
                 array = m_lstScreen.ToArray();
             }
-            UserGroup _group = null;
+            UserGroup _group = CurrentUserGroup;
             if (_group == null || array.Length == 0)
             {
                 return;
             }
             List<MediaReq> lstTemp = new List<MediaReq>();
+            foreach (Guid camUid in cameraUidList)
+            {
+                MediaReq req = new MediaReq();
+                req.Uuid = camUid;
+                req.ParentUuid = parentUid;
+                lstTemp.Add(req);
+            }
             if (lstTemp.Count > 0)
             {
                 array[0].MediaOpen_FromSelectedTile(ref lstTemp);

@@ -103,10 +103,12 @@ namespace XScreenCtrl
             }
         }
 
+        /// <summary>A copy of the layout the screen shows now.</summary>
         public Layout GetLayout()
         {
-            m_Layout.m_nScreenID = nScreenID;
-            return m_Layout;
+            Layout layout = m_Layout.Copy();
+            layout.m_nScreenID = nScreenID;
+            return layout;
         }
 
         public void SetLayout(Layout layout) { SetLayout(layout, true); }
