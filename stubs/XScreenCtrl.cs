@@ -66,6 +66,30 @@ namespace XScreenCtrl
             MouseClick += (s, e) => SelectTileAt(e.Location);
         }
 
+        protected override void OnDragEnter(DragEventArgs e) { base.OnDragEnter(e); OnDragOver(e); }
+
+        protected override void OnDragOver(DragEventArgs e)
+        {
+            base.OnDragOver(e);
+            e.Effect = (e.Data.GetDataPresent(typeof(RequestObj)) || e.Data.GetDataPresent(typeof(Layout))) ? DragDropEffects.Copy : DragDropEffects.None;
+        }
+
+        /// <summary>A dropped layout is shown; dropped media requests open from the tile under the pointer.</summary>
+        protected override void OnDragDrop(DragEventArgs e)
+        {
+            base.OnDragDrop(e);
+            if (e.Data.GetDataPresent(typeof(Layout)))
+            {
+                SetLayout((Layout)e.Data.GetData(typeof(Layout)));
+            }
+            else if (e.Data.GetDataPresent(typeof(RequestObj)))
+            {
+                SelectTileAt(PointToClient(new Point(e.X, e.Y)));
+                List<MediaReq> lstMediaReq = ((RequestObj)e.Data.GetData(typeof(RequestObj))).m_lstData.FindAll(d => d is MediaReq).ConvertAll(d => (MediaReq)d);
+                MediaOpen_FromSelectedTile(ref lstMediaReq);
+            }
+        }
+
         private void SelectTileAt(Point pt)
         {
             int nColumn = (int)Math.Ceiling(Math.Sqrt(m_Layout.m_lstCamGUID.Length));

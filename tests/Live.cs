@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -99,6 +100,38 @@ namespace DllLiveViewMan.Tests
         public static void MouseClick(Control control)
         {
             Call(control, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));
+        }
+
+        private static void Xdo(string strArgs)
+        {
+            Process.Start(new ProcessStartInfo("xdotool", strArgs) { UseShellExecute = false }).WaitForExit();
+        }
+
+        /// <summary>
+        /// A drag as the user makes it: the mouse is pressed over the target, the action starts the
+        /// drag, and a second thread moves the mouse a little and releases it there.
+        /// </summary>
+        public static void DragOnto(Control target, Action startDrag)
+        {
+            Point pt = target.PointToScreen(new Point(10, 10));
+            Xdo(string.Format("mousemove {0} {1} mousedown 1", pt.X, pt.Y));
+            Pump(() => false, 200);
+            Thread mover = new Thread(() =>
+            {
+                Thread.Sleep(300);
+                for (int i = 1; i < 10; i++)
+                {
+                    Xdo(string.Format("mousemove {0} {1}", pt.X + 3 * i, pt.Y + 3 * i));
+                    Thread.Sleep(50);
+                }
+                Thread.Sleep(200);
+                Xdo("mouseup 1");
+            });
+            mover.IsBackground = true;
+            mover.Start();
+            startDrag();
+            mover.Join();
+            Pump(() => false, 100);
         }
 
         public int OnEvent(EVENT_TYPE nCommand, SUB_EVENT_TYPE nSubCommand, params BaseObj[] data)
