@@ -355,6 +355,8 @@ namespace CommonLib
         public static void mouse_event(uint dwFlags, int dx, int dy, int dwData, int dwExtraInfo) { }
     }
 
+    public delegate int DeleOnEvent(EventObj EvtObj);
+
     /// <summary>Manager plumbing: every manager is an IBaseMan reached through IManInput objects.</summary>
     public class IManager
     {
@@ -833,9 +835,4 @@ namespace CommonLib.SVM
     {
         public MonitorLayoutInfoEx m_MonitorLayoutInfoEx = new MonitorLayoutInfoEx();
     }
-}
-
-namespace CommonLib
-{
-    public delegate int DeleOnEvent(EventObj EvtObj);
 }
