@@ -38,7 +38,6 @@ namespace LiveViewExample
         {
             Application.EnableVisualStyles();
             SampleSite.Fill(DataCenter.GetInstance());
-            INI_VALUE.PTZ_AUTHOLIZE = true;
 
             MasterManager master = new MasterManager();
             master.m_lstEnvironment = SampleSite.SavedEnvironment();
