@@ -298,15 +298,10 @@ namespace CommonLib
     public class Language
     {
         private static Language s_Instance = new Language();
-        private Dictionary<string, string> m_dicText = new Dictionary<string, string>();
 
         public static Language GetInstance() { return s_Instance; }
 
-        public string GetText(string strID)
-        {
-            string strText;
-            return m_dicText.TryGetValue(strID, out strText) ? strText : strID;
-        }
+        public string GetText(string strID) { return strID; }
     }
 
     /// <summary>Licence check: this stand-in has no licence server and never grants a feature.</summary>
