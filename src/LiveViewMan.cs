@@ -879,9 +879,6 @@ namespace DllLiveViewMan
             // Checkboxes are synced only on success and only while a POS tree node is selected.
             if (ReqObj.m_nResCode == RES_CODE.RES_SUCCESS && m_EPosCtrl.CustomPosTreeview.treeView.SelectedNode != null)
             {
-                // The flag is set before the empty-list check, so it stays set even when no node
-                // changes.
-                changeByResponse = true;
                 if (ReqObj.m_lstData.Count == 0)
                 {
                     return;
@@ -893,7 +890,9 @@ namespace DllLiveViewMan
                 if (nodeFinds.Length > 0)
                 {
                     // An open response checks the node and a close response unchecks it. Other
-                    // commands leave the node as it is.
+                    // commands leave the node as it is. The flag marks this change as the
+                    // response's, and is cleared after it even when the node kept its state.
+                    changeByResponse = true;
                     if (ReqObj.m_nCommand == REQ_TYPE.REQ_META_DATA_OPEN)
                     {
                         nodeFinds[0].Checked = true;
@@ -902,6 +901,7 @@ namespace DllLiveViewMan
                     {
                         nodeFinds[0].Checked = false;
                     }
+                    changeByResponse = false;
                 }
             }
         }

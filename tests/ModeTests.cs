@@ -402,9 +402,14 @@ namespace DllLiveViewMan.Tests
             Assert.True(Live.Pump(() => dicMedia.Count == 0));
             Assert.True(node.Checked);
 
+            node.TreeView.SelectedNode = node;
             live.OnEvent(EVENT_TYPE.UI_NOTIFY_DEVICE_CONNECT, SUB_EVENT_TYPE.NONE, recorder);
             Assert.Equal(SampleSite.PosID, live.Sent(REQ_TYPE.REQ_META_DATA_OPEN)[1].m_lstData[0].Uuid);
             Assert.True(Live.Pump(() => dicMedia.ContainsKey(SampleSite.PosID)));
+
+            // The reopen left the box as it was; unchecking it still closes the stream.
+            node.Checked = false;
+            Assert.Equal(2, live.Sent(REQ_TYPE.REQ_META_DATA_CLOSE).Count);
         }
 
         // ---- 20. Mini VMM ----
