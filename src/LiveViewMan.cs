@@ -349,11 +349,6 @@ namespace DllLiveViewMan
             SoundControlPanel.Height = 25;
             SoundControlPanel.Controls.AddRange(new Control[] { m_btnStartBroadCast, m_btnStopBroadCast, m_btnMike });
             SoundControlPanel.Paint += new PaintEventHandler(SoundControlPanel_Paint);
-            m_BroadCastSpliter.Size = new Size(m_VerTreeFrame.Panel2.Width, m_VerTreeFrame.Panel2.Height - 34);
-            m_BroadCastSpliter.Location = new Point(3, 34);
-            m_BroadCastSpliter.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-            m_BroadCastSpliter.SplitterDistance = 250;
-            m_BroadCastSpliter.FixedPanel = FixedPanel.Panel1;
             m_BroadCastSpliter.Panel1.Controls.Add(m_BroadCastCtrl);
             m_BroadCastSpliter.Panel1.Controls.Add(SoundControlPanel);
             m_BroadCastSpliter.Panel2.SizeChanged += new EventHandler(m_BroadCastSpliter_SizeChanged);
@@ -373,16 +368,10 @@ namespace DllLiveViewMan
             m_ReceiptListControl.Notify_ReceiptSelected += OnReceiptListControlNotify_ReceiptSelected;
             m_ReceiptListControl.Notify_ReceiptRemoved += OnReceiptListControlNotify_ReceiptRemoved;
             m_ReceiptListControl.MouseDoubleClick += OnReceiptListControlMouseDoubleClick;
-            m_PosContainer.Size = new Size(m_VerTreeFrame.Panel2.Width - 3, m_VerTreeFrame.Panel2.Height - 34);
-            m_PosContainer.Location = new Point(3, 34);
-            m_PosContainer.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-            m_PosContainer.FixedPanel = FixedPanel.Panel2;
-            m_PosContainer.SplitterDistance = Math.Max(m_PosContainer.Width - 250, 0);
             m_PosContainer.Panel1.SizeChanged += new EventHandler(OnPosContainerSizeChanged);
 
             // 미니 VMM
             m_MiniVMM = new MiniVirualMatrixManager();
-            CreateVMMConatiner();
             m_MiniVMM.MonitorCellClicked += new EventHandler(VMController_MonitorCellClicked);
             m_PanoramaLayoutMediator = new PanoramaLayoutMediator();
 
@@ -394,6 +383,24 @@ namespace DllLiveViewMan
 
             InitializeAvailableXScreenID();
             SetDefaultFont();
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            // The mode containers take their place beside the tree once the frames are laid out.
+            m_BroadCastSpliter.Size = new Size(m_VerTreeFrame.Panel2.Width, m_VerTreeFrame.Panel2.Height - 34);
+            m_BroadCastSpliter.Location = new Point(3, 34);
+            m_BroadCastSpliter.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            m_BroadCastSpliter.SplitterDistance = 250;
+            m_BroadCastSpliter.FixedPanel = FixedPanel.Panel1;
+            m_PosContainer.Size = new Size(m_VerTreeFrame.Panel2.Width - 3, m_VerTreeFrame.Panel2.Height - 34);
+            m_PosContainer.Location = new Point(3, 34);
+            m_PosContainer.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            m_PosContainer.SplitterDistance = m_PosContainer.Width - 250;
+            m_PosContainer.FixedPanel = FixedPanel.Panel2;
+            CreateVMMConatiner();
+
+            base.OnLoad(e);
         }
 
         private void FormBody_Paint(object sender, PaintEventArgs e)
