@@ -435,7 +435,7 @@ namespace DllLiveViewMan.Tests
             using Live live = new Live();
             Live.Click(ViewMenu(live).VMMBt);
             VmgMonitorLayoutInfoEx info = new VmgMonitorLayoutInfoEx();
-            info.m_MonitorLayoutInfoEx.m_nPattern = LAYOUT_PATTERN.LAYOUT_1_1;
+            info.m_MonitorLayoutInfoEx.m_nPattern = LAYOUT_PATTERN.LAYOUT_3_3;
             info.m_MonitorLayoutInfoEx.m_arrCamUUID = new[] { Cam[3] };
             RequestObj res = new RequestObj(REQ_TYPE.USR_RECEIVE_FROM_VM_MSG, (SUB_REQ_TYPE)SVM_USR_SUB_CMD.E_VMSR_VMSCLIENT_MONITOR_IMPORT) { m_nParam = 1 };
             res.m_lstData.Add(info);
@@ -444,8 +444,8 @@ namespace DllLiveViewMan.Tests
 
             res.m_nParam = 0;
             live.Input.OnResponse(res);
-            Assert.Equal(LAYOUT_PATTERN.LAYOUT_1_1, live.Screen.GetLayout().m_nPattern);
-            Assert.Equal(new[] { Cam[3] }, live.Screen.GetLayout().m_lstCamGUID);
+            Assert.Equal(LAYOUT_PATTERN.LAYOUT_3_3, live.Screen.GetLayout().m_nPattern);
+            Assert.Equal(Cam[3], live.Screen.GetLayout().m_lstCamGUID[0]);
         }
 
         [Fact]
