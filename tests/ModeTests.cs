@@ -155,17 +155,17 @@ namespace DllLiveViewMan.Tests
             using Live live = new Live();
             Assert.False(ViewMenu(live).SeqPlayPopupBt.Enabled);
 
-            ViewMenu(live).BtnSeqPlayPopupEnable(true); // as on a site whose licence grants the popup
-            Live.Click(ViewMenu(live).SeqPlayPopupBt);
+            // The licence keeps the button off; the popup itself is driven through the menu's handler.
+            live.Call("ViewMenu_SeqPlayPopupEvent", ViewMenu(live), EventArgs.Empty);
             EventSequencePopupForm popup = live.Get<EventSequencePopupForm>("m_SeqPopup");
-            Live.Click(ViewMenu(live).SeqPlayPopupBt);
+            live.Call("ViewMenu_SeqPlayPopupEvent", ViewMenu(live), EventArgs.Empty);
             Assert.Same(popup, live.Get<EventSequencePopupForm>("m_SeqPopup"));
             Assert.Single(Application.OpenForms.OfType<EventSequencePopupForm>());
 
             popup.Hide();
             Assert.False(live.Get<bool>("m_bSeqPlayPopupShown"));
             Assert.Empty(live.Sent(REQ_TYPE.EVT_HIDE_SEQUENCE_POPPLAYER));
-            Live.Click(ViewMenu(live).SeqPlayPopupBt);
+            live.Call("ViewMenu_SeqPlayPopupEvent", ViewMenu(live), EventArgs.Empty);
             Assert.NotSame(popup, live.Get<EventSequencePopupForm>("m_SeqPopup"));
             Assert.True(popup.IsDisposed);
         }
