@@ -802,7 +802,7 @@ namespace DllLiveViewMan
                 m_ReceiptListControl.AddReceipt(posId.ToString(), posName, metadata);
             };
             // The caller blocks until the UI thread has finished adding the receipt.
-            Invoke(action);
+            EndInvoke(BeginInvoke(action));
         }
 
         private void RequestMetaDataOpen(Epos epos)
