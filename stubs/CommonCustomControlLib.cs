@@ -634,13 +634,6 @@ namespace CommonCustomControlLib.WPFControls.ReceiptControls.View
             Notify_ReceiptSelected?.Invoke(this, new ReceiptSelectedEventArgs { Receipt = Receipts[nIndex] });
         }
 
-        public void RemoveReceipt(int nIndex)
-        {
-            Receipt receipt = Receipts[nIndex];
-            Receipts.RemoveAt(nIndex);
-            Notify_ReceiptRemoved?.Invoke(this, new ReceiptRemovedEventArgs { Receipt = receipt });
-        }
-
         public void DoubleClickReceipt() { MouseDoubleClick?.Invoke(this, new System.Windows.Input.MouseButtonEventArgs()); }
     }
 }

@@ -45,7 +45,6 @@ namespace CommonMenuControlLib
     {
         protected FlowLayoutPanel m_ButtonPanel = new FlowLayoutPanel();
         public RequestObj LastResponse;
-        public EventObj LastEvent;
 
         public MenuBar()
         {
@@ -67,7 +66,7 @@ namespace CommonMenuControlLib
         }
 
         public void OnResponse(RequestObj ResObj) { LastResponse = ResObj; }
-        public void OnEvent(EventObj EvtObj) { LastEvent = EvtObj; }
+        public void OnEvent(EventObj EvtObj) { }
     }
 
     /// <summary>The live view's menu: screen buttons and the sequence, full screen, POS, broadcast and VMM modes.</summary>

@@ -11,13 +11,11 @@ namespace CommonMessageForms
     {
         protected Label m_lblMessage = new Label();
         protected FlowLayoutPanel m_ButtonPanel = new FlowLayoutPanel();
-        public MSG_IMAGE_TYPE ImageType;
         public Screen ParentScreeen { get; set; }
 
         public OneBtnForm(string strTitle, MSG_IMAGE_TYPE nImageType, Screen parentScreen)
         {
             Text = strTitle;
-            ImageType = nImageType;
             ParentScreeen = parentScreen;
             Size = new Size(360, 160);
             StartPosition = FormStartPosition.CenterScreen;

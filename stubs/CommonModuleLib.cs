@@ -62,12 +62,9 @@ namespace CommonModuleLib
         public bool bUserAlarmOutAutho = true;
         public PTZ_ACTION LastPtzKeyAction;
         public XScreen SelectedScreen;
-        public int nLayoutControlMode;
         public int nControllerLayout;
         public Layout LinkedMapLayout;
         public RequestObj LastResponse;
-        public EventObj LastEvent;
-        public Dictionary<int, string> ComponentText = new Dictionary<int, string>();
 
         public MenuComponent()
         {
@@ -105,12 +102,12 @@ namespace CommonModuleLib
         /// <summary>A broadcast notice resets the broadcast panels: m_nParam 1 ends the microphone, 2 the broadcast.</summary>
         public void OnEvent(EventObj EvtObj)
         {
-            LastEvent = EvtObj;
             if (EvtObj.m_nCommand == EVENT_TYPE.UI_NOTIFY_BROADCAST)
                 AudioDevicePanel.NotifyReset(EvtObj.m_nParam.ToString());
         }
 
-        public void UpdateComponentText(int nIndex, string strText) { ComponentText[nIndex] = strText; }
+        /// <summary>The POS panel's captions are drawn by the real control; nothing here shows them.</summary>
+        public void UpdateComponentText(int nIndex, string strText) { }
 
         /// <summary>One root with a node for each POS terminal, named by its uid.</summary>
         public void MakeEposTree()
@@ -137,7 +134,8 @@ namespace CommonModuleLib
             return (nIndex >= 1 && nIndex <= lstLayout.Count) ? lstLayout[nIndex - 1].Uuid : Guid.Empty;
         }
 
-        public void Set_LayoutControlMode(int nMode) { nLayoutControlMode = nMode; }
+        /// <summary>The live/playback mode only changes the real tree's look.</summary>
+        public void Set_LayoutControlMode(int nMode) { }
         public void Set_SelectLayoutByController(int nIndex) { nControllerLayout = nIndex; }
         public void Goto_LinkedMap(MapOrder order, Layout layout) { LinkedMapLayout = layout; }
     }

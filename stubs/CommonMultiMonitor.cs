@@ -33,7 +33,6 @@ namespace CommonMultiMonitor
         public bool bRunningSeq;
         public bool bFullScreen;
         public SERVICE_STATUS m_nStatus;
-        public Guid PanoramaLayoutUID;
         public UserGroup CurrentUserGroup;
         public SequenceInfo RunningSequence;
         public List<EventObj> m_lstEvent = new List<EventObj>();
@@ -52,7 +51,8 @@ namespace CommonMultiMonitor
         public XScreen xScreen { get { return m_xScreen; } }
         public uint nScreenID { get { return m_xScreen.nScreenID; } }
 
-        public void SetPanoramaInfo(Guid nLayoutUID) { PanoramaLayoutUID = nLayoutUID; }
+        /// <summary>The monitor window's panorama is drawn by its own screen; nothing here keeps it.</summary>
+        public void SetPanoramaInfo(Guid nLayoutUID) { }
         public void SetUserGroup(UserGroup group) { CurrentUserGroup = group; }
         public void SetStatus(SERVICE_STATUS nStatus) { m_nStatus = nStatus; }
         public void OnEvent(EventObj EvtObj) { m_lstEvent.Add(EvtObj); }

@@ -23,8 +23,6 @@ namespace ClientHost
 
         public List<RequestObj> Requests { get { lock (m_lstRequest) { return new List<RequestObj>(m_lstRequest); } } }
 
-        public void ClearRequests() { lock (m_lstRequest) { m_lstRequest.Clear(); } }
-
         public int Request(ref RequestObj ReqObj)
         {
             Console.WriteLine("REQUEST {0} {1} [{2}]", ReqObj.m_nCommand, ReqObj.m_nSubCommand,

@@ -25,12 +25,11 @@ namespace PanoramaLayout
 
     public class PanoramaLayoutMediator
     {
-        public Guid PanoramaLayoutUID;
-        public Layout CurrentLayout;
         private PTZInfo m_CurrentPtzInfo = new PTZInfo();
 
-        public void SetPanoramaInfo(Guid nLayoutUID) { PanoramaLayoutUID = nLayoutUID; }
-        public void SetCurrentLayout(Layout layout) { CurrentLayout = layout; }
+        /// <summary>The linear mapping needs neither the panorama's settings nor its layout.</summary>
+        public void SetPanoramaInfo(Guid nLayoutUID) { }
+        public void SetCurrentLayout(Layout layout) { }
         public PTZInfo GetCurrentPtzInfo() { return m_CurrentPtzInfo; }
         public void SetCurrentPtzInfo(PTZInfo info) { m_CurrentPtzInfo = info; }
 

@@ -90,10 +90,17 @@ namespace XScreenCtrl
             }
         }
 
+        /// <summary>The tiles are drawn in the smallest square-ish grid that holds them.</summary>
+        private void GetGrid(out int nColumn, out int nRow)
+        {
+            nColumn = (int)Math.Ceiling(Math.Sqrt(m_Layout.m_lstCamGUID.Length));
+            nRow = (m_Layout.m_lstCamGUID.Length + nColumn - 1) / nColumn;
+        }
+
         private void SelectTileAt(Point pt)
         {
-            int nColumn = (int)Math.Ceiling(Math.Sqrt(m_Layout.m_lstCamGUID.Length));
-            int nRow = (m_Layout.m_lstCamGUID.Length + nColumn - 1) / nColumn;
+            int nColumn, nRow;
+            GetGrid(out nColumn, out nRow);
             SelectTileWithTileIndex(pt.Y * nRow / Math.Max(Height, 1) * nColumn + pt.X * nColumn / Math.Max(Width, 1));
         }
 
@@ -260,8 +267,8 @@ namespace XScreenCtrl
         {
             base.OnPaint(e);
             int nCount = m_Layout.m_lstCamGUID.Length;
-            int nColumn = (int)Math.Ceiling(Math.Sqrt(nCount));
-            int nRow = (nCount + nColumn - 1) / nColumn;
+            int nColumn, nRow;
+            GetGrid(out nColumn, out nRow);
             int nWidth = Width / nColumn, nHeight = Height / nRow;
             for (int i = 0; i < nCount; i++)
             {
