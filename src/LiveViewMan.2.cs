@@ -258,7 +258,7 @@ namespace DllLiveViewMan
         /// </summary>
         private void OnTreeViewNodeDrag(TreeNode DragedItem)
         {
-            TreeNode selectedNode = m_EPosCtrl.CustomPosTreeview.treeView.SelectedNode;
+            TreeNode selectedNode = DragedItem;
             if (selectedNode == null)
                 return;
 

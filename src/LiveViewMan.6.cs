@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
@@ -147,7 +147,7 @@ namespace DllLiveViewMan
                 // 모니터 팝업창이 존재하면..
                 //========================================================================================                
                 bSelected = false;
-                if (m_frmMonitor.Length > 0 && m_frmMonitor != null)
+                if (m_frmMonitor != null && m_frmMonitor.Length > 0)
                 {
                     for (int i = 0; i < m_frmMonitor.Length; i++)
                     {                
@@ -387,14 +387,14 @@ namespace DllLiveViewMan
                             EventActionTable table = (EventActionTable)EvtObj.m_lstData[i];
                             // When several actions have the instant viewer flag set to 1, the
                             // camera of the last one is used. The log attached is the one read
-                            // before the table.
+                            // before the table, whether or not a camera is flagged.
                             actionInfo = new EventActionInfo(Guid.Empty, Guid.Empty);
+                            actionInfo.m_MetaInfo.m_Log = failureLog;
                             for (int j = 0; j < table.m_lstAction.Count; j++)
                             {
                                 if (((EventActionTable.CameraAction)table.m_lstAction[j]).m_bInstantViewer == 1)
                                 {
                                     actionInfo.m_MetaInfo.m_InstantViewer.m_cameraGuid = ((EventActionTable.CameraAction)table.m_lstAction[j]).m_Uuid;
-                                    actionInfo.m_MetaInfo.m_Log = failureLog;
                                 }
                             }
                         }

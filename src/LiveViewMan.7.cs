@@ -325,6 +325,8 @@ namespace DllLiveViewMan
                         }
 
                         LiveMenu.SetStateSequenceBt(false);
+                        m_bRunningSeq = false;
+                        m_bSeqeunceOn = false;
                     }
 
                     break;
@@ -464,9 +466,6 @@ namespace DllLiveViewMan
         /// </summary>
         public void Evt_PtzControl(CommonLib.EventObj EvtObj)
         {
-            if (xScreen.nScreenMode != SCREEN_MODE.PANORAMA_VIEW)
-                return;
-              
             if (EvtObj.m_lstData.Count != 0)
             {
                 // PTZ 정보
@@ -474,14 +473,14 @@ namespace DllLiveViewMan
 
                 if (ptz != null)
                 {
-                    // The early return above means this branch cannot run while the main screen is
-                    // in panorama view.
+                    // Outside panorama view the camera's absolute PTZ is stopped once no monitor
+                    // window shows a panorama either; the area below is for panorama view only.
                     if (xScreen.nScreenMode != SCREEN_MODE.PANORAMA_VIEW)
                     {
                         bool existScreenMode = false;
-                        foreach (FormMultipleMonitor frm in m_frmMonitor)
+                        for (int i = 0; m_frmMonitor != null && i < m_frmMonitor.Length; i++)
                         {
-                            if (frm.xScreen.nScreenMode == SCREEN_MODE.PANORAMA_VIEW)
+                            if (m_frmMonitor[i].xScreen.nScreenMode == SCREEN_MODE.PANORAMA_VIEW)
                                 existScreenMode = true;
                         }
 
@@ -493,6 +492,7 @@ namespace DllLiveViewMan
                                 m_CurrentPanoramaLayoutUID = Guid.Empty;
                             }
                         }
+                        return;
                     }
 
                     // 기존값

@@ -291,6 +291,36 @@ namespace DllLiveViewMan.Tests
             }
         }
 
+        [Fact]
+        public void AnActionTableWithoutAnInstantViewerCameraStillReachesTheTriggerDeviceAndItsLinkedCamera()
+        {
+            using (Live live = new Live())
+            {
+                EventActionTable table = new EventActionTable { m_lstAction = { new EventActionTable.CameraAction { m_Uuid = CameraID[0] } } };
+                List<EventObj> lstEvent = ScreenEvents(live, NewLog(SensorID, SENSOR_IN), table);
+                Assert.Equal(new[] { SensorID, CameraID[2] }, lstEvent.Select(e => e.m_Uuid));
+                Assert.All(lstEvent, e => Assert.Equal(0, e.m_nParam));
+            }
+        }
+
+        [Fact]
+        public void AnEventActionNoticeGivesTheScreensTheActionCameraAndTheTriggerAndMovesItsPreset()
+        {
+            using (Live live = new Live())
+            {
+                ((Camera)DC.GetChannel(CameraID[0])).ChannelSubType = CommonLib.Channels.Entities.CHANNEL_SUB_TYPE.CHANNEL_SUB_TYPE_HYBIRD;
+                EventActionInfo action = new EventActionInfo(Guid.Empty, Guid.Empty) { m_nActionType = 8 };
+                action.m_MetaInfo.m_Log = NewLog(CameraID[1], DETECT);
+                action.m_MetaInfo.m_InstantViewer.m_cameraGuid = CameraID[3];
+                action.m_MetaInfo.m_lstImmvPresetInfo.Add(new ImmvPresetInfo { m_nCamGUID = CameraID[0] });
+                live.Screen.m_lstEvent.Clear();
+                Send(live, EVENT_TYPE.UI_NOTIFY_EVENT_ACTION, action);
+                Assert.Equal(new[] { (CameraID[3], 1), (CameraID[1], 0) }, live.Screen.m_lstEvent.Select(e => (e.m_Uuid, e.m_nParam)));
+                Assert.All(live.Screen.m_lstEvent, e => Assert.Equal(DETECT, e.m_nCommand));
+                Assert.Contains("SetIMVPresetWithCamUID", live.Screen.CallLog);
+            }
+        }
+
         // Job 25: an assigned device removed.
 
         [Theory]

@@ -379,6 +379,7 @@ namespace DllLiveViewMan.Tests
         {
             using Live live = new Live();
             TreeNode node = EnterPosAndSelectTerminal(live);
+            PosTree(live).SelectedNode = node.Parent;
             live.Screen.SetLayout(new Layout { m_nPattern = LAYOUT_PATTERN.LAYOUT_2_2, m_lstCamGUID = new Guid[4] });
             Live.DragOnto(live.Screen, () => Live.Call(PosTree(live), "OnItemDrag", new ItemDragEventArgs(MouseButtons.Left, node)));
             Assert.Equal(new[] { Cam[0], Cam[1], Guid.Empty, Guid.Empty }, live.Screen.GetLayout().m_lstCamGUID);

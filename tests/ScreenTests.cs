@@ -297,6 +297,12 @@ namespace DllLiveViewMan.Tests
                 live.Screen.SetLayout(pano);
                 live.OnEvent(EVENT_TYPE.MONITOR_PTZ_CONTROL, SUB_EVENT_TYPE.NONE, new PtzCtrl { m_fPan = 30, m_fTilt = 20, m_fZoom = 2 });
                 Assert.Equal(new Rectangle(5, -5, 50, 50), live.Screen.PanoramaPTZArea);
+
+                // Once no screen shows the panorama, the next report stops its absolute PTZ.
+                live.Screen.SetLayout((Layout)DataCenter.GetInstance().GetConfig(SampleSite.Layout1ID));
+                live.OnEvent(EVENT_TYPE.MONITOR_PTZ_CONTROL, SUB_EVENT_TYPE.NONE, new PtzCtrl { m_fPan = 40, m_fTilt = 20, m_fZoom = 2 });
+                Assert.Equal(PTZ_ACTION.INACTIVATE_ABS, LastPtz(live).m_nAction);
+                Assert.Equal(Guid.Empty, live.Get<Guid>("m_CurrentPanoramaLayoutUID"));
             }
         }
 
@@ -382,8 +388,9 @@ namespace DllLiveViewMan.Tests
                 live.OnEvent(EVENT_TYPE.MULTI_MONITOR, SUB_EVENT_TYPE.MULTIMONITOR_SELECTED_CHANGED);
                 Assert.Same(monitor.xScreen, live.Get<MenuComponent>("m_TreeCtrl").SelectedScreen);
 
-                live.OnEvent(EVENT_TYPE.MULTI_MONITOR, SUB_EVENT_TYPE.MULTIMINITOR_DESTROY, new MultiMonitorObj { m_MultiMonitor = new FormMultipleMonitor[0] });
+                live.OnEvent(EVENT_TYPE.MULTI_MONITOR, SUB_EVENT_TYPE.MULTIMINITOR_DESTROY, new MultiMonitorObj { m_MultiMonitor = null });
                 Assert.Single(live.Get<List<XScreen>>("m_lstScreen"));
+                Assert.True(live.Screen.bSelectedScreen);
             }
         }
 
@@ -493,6 +500,10 @@ namespace DllLiveViewMan.Tests
                 Assert.All(live.Screen.GetLayout().m_lstCamGUID, uid => Assert.Equal(Guid.Empty, uid));
                 monitor.xScreen.SelectTileWithTileID(1);
                 Assert.NotEqual(2u, live.Form.m_nSelectedScreenID);
+
+                // One click starts the sequences again.
+                Live.Click(live.Get<CommonViewMenu>("LiveMenu").SequenceBt);
+                Assert.True(live.Screen.bSequence);
             }
         }
     }
