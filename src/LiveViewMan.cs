@@ -281,13 +281,15 @@ namespace DllLiveViewMan
             m_TreeCtrl.LayoutItemDrag += new EventHandler(LayoutItemDrag);
             m_VerTreeFrame.Panel1.Controls.Add(m_TreeCtrl);
 
-            // 이벤트 리스트: the column widths, row height and font size saved by SaveUIStatus
+            // 이벤트 리스트: the column widths, row height, font size and thumbnail toggle saved by SaveUIStatus
             for (int i = 0; i < m_DataListView.GetColumnCount(); i++)
             {
                 m_DataListView.Columns[i].Width = GetDataListViewWidth(m_DataListView.GetColumnHeaderTag(i), m_DataListView.GetColumnWidth(i));
             }
             m_DataListView.ItemHeight = GetDataListViewWidth("LIVE_LIST_HEIGHT", m_DataListView.ItemHeight);
             m_DataListView.FontSize = GetDataListViewFloatValue("LIVE_LIST_FONT_SIZE", m_DataListView.FontSize);
+            ThumbnailListBt.ButtonToggled = GetDataListViewWidth("THUMBNAIL_BUTTONTOGGLED", 0) == 1;
+            m_EventSplitContainer.Panel1Collapsed = !ThumbnailListBt.ButtonToggled;
             m_LogManager = new InsertLog(m_DataListView, RealTimeEvtScrollTree, ThumbnailList);
             SetFederationConfiguration();
             m_DataListView.DataListViewEx_ColumnHeaderMouseClick += new DataGridViewCellMouseEventHandler(m_DataListView_DataListViewEx_ColumnHeaderMouseClick);

@@ -439,8 +439,11 @@ namespace CommonLib
         /// <summary>The rights of the user group the device's site is assigned to.</summary>
         public USER_CAP FindParentUserPermission(Guid uid)
         {
-            List<BaseConfig> lstGroup = GetConfigList(CONFIGURATION_TYPE.USER_GROUP);
-            return lstGroup.Count == 0 ? USER_CAP.NONE : ((UserGroup)lstGroup[0]).m_nPermission;
+            Guid siteUid = uid;
+            while (!(GetConfig(siteUid) is SiteTable) && GetParentUuid(siteUid) != Guid.Empty)
+                siteUid = GetParentUuid(siteUid);
+            UserGroup group = GetConfigList(CONFIGURATION_TYPE.USER_GROUP).Find(g => g.ParentUuid == siteUid) as UserGroup;
+            return group == null ? USER_CAP.NONE : group.m_nPermission;
         }
 
         public bool CheckUserPermission(Guid uid, USER_CAP nCap) { return (FindParentUserPermission(uid) & nCap) == nCap; }

@@ -156,6 +156,7 @@ namespace CommonMenuControlLib
             LoginBt = AddButton("Login", (s, e) => ControlEvent?.Invoke(this, e));
             MenuLockBt = AddButton("Menu Lock", (s, e) => MenuLockEvent?.Invoke(this, e));
             SeqPlayPopupBt = AddButton("Sequence Popup", (s, e) => SeqPlayPopupEvent?.Invoke(this, e));
+            SeqPlayPopupBt.Enabled = false;
             BroadCastBt = AddButton("Broadcast", (s, e) => { bBroadCastRunning = !bBroadCastRunning; BroadCaseEvent?.Invoke(bBroadCastRunning ? "1" : "0", e); });
             VMMBt = AddButton("VMM", (s, e) => { bVMMRunning = !bVMMRunning; VMMRunEvent?.Invoke(bVMMRunning ? "1" : "0", e); });
             HideTopHeaderArrow.Size = new Size(17, 9);

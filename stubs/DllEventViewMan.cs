@@ -1,5 +1,6 @@
 // Stand-in for the maker's DllEventViewMan library: the event sequence popup player. It plays
-// nothing; it keeps what it is sent and, when it is hidden or closed, sends its hide notice.
+// nothing; it keeps what it is sent and sends its hide notice once each time it is hidden or
+// closed while shown.
 using System.Collections.Generic;
 using System.Windows.Forms;
 using CommonLib;
@@ -18,7 +19,7 @@ namespace CommonCustomControlLib.CustomControls.Event
         {
             m_Request = request;
             Text = "Sequence";
-            FormClosing += (s, e) => NotifyHide();
+            FormClosing += (s, e) => { if (Visible) NotifyHide(); };
             VisibleChanged += (s, e) => { if (!Visible) NotifyHide(); };
         }
 

@@ -41,7 +41,8 @@ namespace XScreenCtrl
         public NotifyPtzDelegate DeleNotifyPtz;
 
         public uint nScreenID { get; set; }
-        public bool bSelectedScreen { get; set; }
+        private bool m_bSelectedScreen;
+        public bool bSelectedScreen { get { return m_bSelectedScreen; } set { m_bSelectedScreen = value; Invalidate(); } }
         public bool EnablePTZ { get; set; } = true;
         public bool m_bPtzKeyDown;
         public bool bAutoTrackKeyPressed;
@@ -196,6 +197,7 @@ namespace XScreenCtrl
         {
             for (int i = 0; i < m_Layout.m_lstCamGUID.Length; i++)
                 m_Layout.m_lstCamGUID[i] = Guid.Empty;
+            Invalidate();
         }
 
         public void MediaClose_WithCamUID(Guid camUid)
@@ -203,6 +205,7 @@ namespace XScreenCtrl
             for (int i = 0; i < m_Layout.m_lstCamGUID.Length; i++)
                 if (m_Layout.m_lstCamGUID[i] == camUid)
                     m_Layout.m_lstCamGUID[i] = Guid.Empty;
+            Invalidate();
         }
 
         private TileStatus GetTileStatus(int nIndex)
@@ -244,7 +247,6 @@ namespace XScreenCtrl
                 return;
             nSelectedTileIndex = nIndex;
             bSelectedScreen = true;
-            Invalidate();
             OnNotifySelectedTileStatus?.Invoke(this, new TileEventArgs { Status = GetSelectedTileStatus(), nScreenID = nScreenID });
         }
 

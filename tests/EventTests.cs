@@ -99,9 +99,15 @@ namespace DllLiveViewMan.Tests
         [Fact]
         public void ThumbnailButtonShowsThePaneAndTurningItOffHidesItAndClearsTheThumbnails()
         {
+            using (Live saved = new Live(false, () => UI_INI_CONFIG.SetIniValue("LIVE_VIEWER", "THUMBNAIL_BUTTONTOGGLED", "1")))
+            {
+                Assert.True(saved.Get<CustomButtonEx>("ThumbnailListBt").ButtonToggled);
+                Assert.False(saved.Get<SplitContainer>("m_EventSplitContainer").Panel1Collapsed);
+            }
             using (Live live = new Live())
             {
                 SplitContainer split = live.Get<SplitContainer>("m_EventSplitContainer");
+                Assert.True(split.Panel1Collapsed);
                 Press(live, "ThumbnailListBt");
                 Assert.False(split.Panel1Collapsed);
                 Send(live, DETECT, NewLog(CameraID[0], DETECT));

@@ -152,8 +152,13 @@ namespace DllLiveViewMan.Tests
         [Fact]
         public void SequencePopupButtonStaysOffWithoutTheLicenceAndThePopupOpensOnceUntilHidden()
         {
-            using Live live = new Live();
+            using Live live = new Live(false);
+            ViewMenu(live).SeqPlayPopupBt.PerformClick();
+            Program.DeliverStart(live.Input);
+            Assert.True(Live.Pump(() => live.Sent(REQ_TYPE.GET_CONFIG).Count > 0));
+            ViewMenu(live).SeqPlayPopupBt.PerformClick();
             Assert.False(ViewMenu(live).SeqPlayPopupBt.Enabled);
+            Assert.Empty(Application.OpenForms.OfType<EventSequencePopupForm>());
 
             // The licence keeps the button off; the popup itself is driven through the menu's handler.
             live.Call("ViewMenu_SeqPlayPopupEvent", ViewMenu(live), EventArgs.Empty);
@@ -166,8 +171,13 @@ namespace DllLiveViewMan.Tests
             Assert.False(live.Get<bool>("m_bSeqPlayPopupShown"));
             Assert.Empty(live.Sent(REQ_TYPE.EVT_HIDE_SEQUENCE_POPPLAYER));
             live.Call("ViewMenu_SeqPlayPopupEvent", ViewMenu(live), EventArgs.Empty);
-            Assert.NotSame(popup, live.Get<EventSequencePopupForm>("m_SeqPopup"));
+            EventSequencePopupForm second = live.Get<EventSequencePopupForm>("m_SeqPopup");
+            Assert.NotSame(popup, second);
             Assert.True(popup.IsDisposed);
+            live.OnResponse(REQ_TYPE.START_SEQUENCE, SUB_REQ_TYPE.NONE);
+            Assert.Single(second.m_lstResponse);
+            live.Call("ViewMenu_SeqPlayPopupEvent", ViewMenu(live), EventArgs.Empty);
+            Assert.Same(second, live.Get<EventSequencePopupForm>("m_SeqPopup"));
         }
 
         // ---- 16. Hide and show ----
