@@ -389,7 +389,8 @@ namespace DllLiveViewMan
 
         protected override void OnLoad(EventArgs e)
         {
-            // The mode containers take their place beside the tree once the frames are laid out.
+            // The frames follow the body, then the mode containers take their place beside the tree.
+            FormBody_SizeChanged(FormBody, e);
             m_BroadCastSpliter.Size = new Size(m_VerTreeFrame.Panel2.Width, m_VerTreeFrame.Panel2.Height - 34);
             m_BroadCastSpliter.Location = new Point(3, 34);
             m_BroadCastSpliter.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
@@ -419,6 +420,10 @@ namespace DllLiveViewMan
 
         private void FormBody_SizeChanged(object sender, EventArgs e)
         {
+            // The lower hide button keeps its Designer size at the body's bottom; the frame fills the
+            // body above it inside the Designer's margins.
+            m_Framedown.SetBounds((FormBody.Width - 20) / 2, FormBody.Height - m_Framedown.Height, 20, m_Framedown.Height);
+            m_HorTopFrame.SetBounds(12, m_HorTopFrame.Top, FormBody.Width - 24, m_Framedown.Top - m_HorTopFrame.Top);
             // The bottom frame and the mode containers follow the body as when the splitter moves.
             m_HorTopFrame_SplitterMoved(sender, null);
         }
@@ -434,6 +439,9 @@ namespace DllLiveViewMan
             m_miniVMMSplitContainer.Size = new Size(m_VerTreeFrame.Panel2.Width, m_VerTreeFrame.Panel2.Height - 38);
             m_PosContainer.Size = new Size(m_VerTreeFrame.Panel2.Width - 3, m_VerTreeFrame.Panel2.Height - 38);
             m_BroadCastSpliter.Size = new Size(m_VerTreeFrame.Panel2.Width, m_VerTreeFrame.Panel2.Height - 38);
+            // The live area fits the right panel below LiveMenu, as when a mode is left.
+            if (m_LiveSplitContainer.Parent == m_VerTreeFrame.Panel2)
+                m_LiveSplitContainer.Size = new Size(m_VerTreeFrame.Panel2.Width - 2, m_VerTreeFrame.Panel2.Height - LiveMenu.Height - 3);
         }
 
         private void ThumbnailList_ThumbnailDoubleClick(object sender, EventArgs e)

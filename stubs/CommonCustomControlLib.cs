@@ -238,7 +238,9 @@ namespace CommonCustomControlLib
 
         public SERVICE_STATUS m_nStatus;
         public MAN_TYPE m_nManType;
-        public bool bFullScreen;
+        private bool m_bFullScreen;
+        /// <summary>Full screen on or off; the header then shows Restore or Maximize.</summary>
+        public bool bFullScreen { get { return m_bFullScreen; } set { m_bFullScreen = value; PerformLayout(); } }
         public bool IsClosed;
         public bool SizeChangeMode { get; set; }
 
@@ -267,6 +269,16 @@ namespace CommonCustomControlLib
                 else
                     WindowState = FormWindowState.Normal;
             };
+        }
+
+        /// <summary>The header spans the form and the body fills the rest; of Maximize and Restore only the one that applies shows.</summary>
+        protected override void OnLayout(LayoutEventArgs levent)
+        {
+            FormHeader.SetBounds(0, 0, ClientSize.Width, FormHeader.Height);
+            FormBody.SetBounds(0, FormHeader.Height, ClientSize.Width, ClientSize.Height - FormHeader.Height);
+            RestoreButton.Visible = WindowState == FormWindowState.Maximized || bFullScreen;
+            MaximizeButton.Visible = !RestoreButton.Visible;
+            base.OnLayout(levent);
         }
 
         public Image CloseButtonImageSet { get { return CloseButton.Image; } set { CloseButton.Image = value; } }

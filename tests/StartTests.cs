@@ -30,6 +30,20 @@ namespace DllLiveViewMan.Tests
         }
 
         [Fact]
+        public void TheFrameFillsTheBodyAndTheLiveAreaTheRightPanelAtStartAndAfterAResize()
+        {
+            using (Live live = new Live(bLogin: false))
+            {
+                foreach (int nWidth in new[] { live.Form.Width, 1024 })
+                {
+                    live.Form.Width = nWidth;
+                    Assert.Equal(live.Get<Panel>("FormBody").Width - 12, live.Get<SplitContainer>("m_HorTopFrame").Right);
+                    Assert.Equal(live.Get<SplitContainer>("m_VerTreeFrame").Panel2.Width - 2, live.Get<SplitContainer>("m_LiveSplitContainer").Width);
+                }
+            }
+        }
+
+        [Fact]
         public void StartedAndLoggedInTheWindowShowsTheSavedEnvironment()
         {
             using (Live live = new Live())
