@@ -161,7 +161,8 @@ namespace CommonMenuControlLib
             VMMBt = AddButton("VMM", (s, e) => { bVMMRunning = !bVMMRunning; VMMRunEvent?.Invoke(bVMMRunning ? "1" : "0", e); });
             HideTopHeaderArrow.Size = new Size(17, 9);
             Controls.Add(HideTopHeaderArrow);
-            HideTopHeaderArrow.BringToFront();
+            // The buttons sit below the arrow's strip, so the arrow stays reachable wherever it is added back.
+            Padding = new Padding(0, HideTopHeaderArrow.Height, 0, 0);
         }
 
         public void SetLogInoforImg(bool bLogin, string strID, string strPassword)
