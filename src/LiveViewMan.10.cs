@@ -36,7 +36,7 @@ namespace DllLiveViewMan
             {
                 if (FullPanel.Controls.Count > 0)
                 {
-                    if (FullPanel.Controls[0].GetType() == typeof(XScreen))
+                    if (FullPanel.Controls[0].GetType() == typeof(SplitContainer))
                         return;
                 }
                 m_xScreen.HoldXScreenDisplay();

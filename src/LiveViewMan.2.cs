@@ -107,9 +107,9 @@ namespace DllLiveViewMan
         {
             if (m_bPosOn)
             {
-                // When the XScreen sits in FullPanel, it is shown full screen and the split
-                // container must not be resized.
-                if (FullPanel.Controls.Count > 0 && FullPanel.Controls[0].GetType() == typeof(XScreen))
+                // When the live split container sits in FullPanel, it is shown full screen and
+                // must not be resized.
+                if (FullPanel.Controls.Count > 0 && FullPanel.Controls[0].GetType() == typeof(SplitContainer))
                     return;
 
                 m_xScreen.HoldXScreenDisplay();

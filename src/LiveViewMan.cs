@@ -603,10 +603,10 @@ namespace DllLiveViewMan
 
         private void m_BroadCastSpliter_SizeChanged(object sender, EventArgs e)
         {
-            // This runs only in broadcast mode and only when FullPanel is not hosting the XScreen
-            // directly. The live container is then kept 3 pixels narrower than its panel, matching
-            // the size set when broadcast mode starts.
-            if (m_bBroadCastOn && (FullPanel.Controls.Count <= 0 || !(FullPanel.Controls[0].GetType() == typeof(XScreen))))
+            // This runs only in broadcast mode and only when FullPanel is not hosting the live
+            // split container. The live container is then kept 3 pixels narrower than its panel,
+            // matching the size set when broadcast mode starts.
+            if (m_bBroadCastOn && (FullPanel.Controls.Count <= 0 || !(FullPanel.Controls[0].GetType() == typeof(SplitContainer))))
             {
                 m_xScreen.HoldXScreenDisplay();
                 m_LiveSplitContainer.SetBounds(0, 0, ((SplitterPanel)sender).Bounds.Width - 3, ((SplitterPanel)sender).Bounds.Height);

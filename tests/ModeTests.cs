@@ -82,15 +82,21 @@ namespace DllLiveViewMan.Tests
         }
 
         [Fact]
-        public void FullScreenLeftInPosModeGivesTheScreenBackToThePosContainer()
+        public void FullScreenLeftInPosBroadcastOrVmmModeGivesTheScreenBackToTheModesPanelAtItsSize()
         {
-            using Live live = new Live();
-            Live.Click(LiveMenu(live).PosBt);
-            Live.Click(LiveMenu(live).FullScreenBt);
-            Escape(live);
-            SplitterPanel panel = Split(live, "m_PosContainer").Panel1;
-            Assert.Same(panel, LiveParent(live));
-            Assert.Equal(panel.Width - 3, live.Get<SplitContainer>("m_LiveSplitContainer").Width);
+            foreach ((Func<Live, Control> button, Func<Live, SplitterPanel> panel) in new (Func<Live, Control>, Func<Live, SplitterPanel>)[] {
+                (l => LiveMenu(l).PosBt, l => Split(l, "m_PosContainer").Panel1),
+                (l => ViewMenu(l).BroadCastBt, l => Split(l, "m_BroadCastSpliter").Panel2),
+                (l => ViewMenu(l).VMMBt, l => Split(l, "m_miniVMMSplitContainer").Panel2) })
+            {
+                using Live live = new Live();
+                Live.Click(button(live));
+                Live.Click(LiveMenu(live).FullScreenBt);
+                Escape(live);
+                Live.Pump(() => false, 300);
+                Assert.Same(panel(live), LiveParent(live));
+                Assert.Equal(new System.Drawing.Size(panel(live).Width - 3, panel(live).Height), live.Get<SplitContainer>("m_LiveSplitContainer").Size);
+            }
         }
 
         // ---- 14. Layout sequence ----
