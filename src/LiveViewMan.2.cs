@@ -581,7 +581,7 @@ namespace DllLiveViewMan
                 return;
 
             EventInfo evt = m_DataCenter.EvtTable.Get(evtTag.m_nType);
-            if (!evt.m_bEventAction)
+            if (evt == null || !evt.m_bEventAction)
                 return;
 
             // The bounds of this form's monitor are passed so the player opens on the same screen.
@@ -601,7 +601,7 @@ namespace DllLiveViewMan
                 return;
 
             EventInfo evt = m_DataCenter.EvtTable.Get(evtTag.m_nType);
-            if (!evt.m_bEventAction)
+            if (evt == null || !evt.m_bEventAction)
                 return;
 
             // System logs have no video, so no instant viewer is opened for them.

@@ -329,11 +329,10 @@ namespace DllLiveViewMan
                 {
                     if (tmpScreen.bSelectedScreen)
                     {
-                        tmpReq.m_nScreenID = tmpScreen.nScreenID;
-                        // The same request object and list are reused for each selected screen.
-                        // The screen ID is overwritten on the shared request, and the list grows
-                        // by one entry per screen.
-                        lstMediaReq.Add(tmpReq);
+                        // Each selected screen gets its own copy of the request in a list of its
+                        // own, so no screen opens the camera twice.
+                        lstMediaReq = new List<MediaReq>();
+                        lstMediaReq.Add(new MediaReq() { m_nTileID = tmpReq.m_nTileID, ParentUuid = tmpReq.ParentUuid, m_nStreamType = tmpReq.m_nStreamType, Uuid = tmpReq.Uuid, m_nScreenID = tmpScreen.nScreenID });
                         tmpScreen.MediaOpen_FromEmptyTile(ref lstMediaReq, false, false);
                     }
                 }

@@ -831,8 +831,9 @@ namespace DllLiveViewMan
                                 RequiredZoom = -1f;
                                 bFirstLoadLayut = true;
                                 Layout Parnorama_lt = m_DataCenter.GetConfig(lt.Uuid) as Layout;
-                                // Unlike the main-screen branch, Parnorama_lt is not checked for
-                                // null here.
+                                // As on the main screen, a layout missing from the configs is
+                                // skipped, and the restore goes on with the next one.
+                                if (Parnorama_lt == null) continue;
                                 if (m_frmMonitor[j - 1].nScreenID == lt.m_nScreenID && IsMyLayout(Parnorama_lt.Uuid))
                                 {
                                     m_frmMonitor[j - 1].xScreen.SetLayout(Parnorama_lt);

@@ -593,6 +593,7 @@ namespace DllLiveViewMan
                         m_nHeight = height,
                         m_nWidth = width
                     };
+                    bmp.Dispose();
                     return ret;
                 }
             }

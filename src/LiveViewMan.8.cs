@@ -332,7 +332,7 @@ namespace DllLiveViewMan {
                             // Stepping down is allowed only when a screen follows the selected
                             // one. Example: with 3 screens, positions 0 and 1 can step down and
                             // position 2 cannot.
-                            if (screens[i].bSelectedScreen && i <= m_lstScreen.Count-2) {
+                            if (screens[i].bSelectedScreen && i <= screens.Length-2) {
                                 screens[i+1].SelectTileWithTileID(1);
                                 return;
                             }

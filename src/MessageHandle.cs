@@ -58,7 +58,8 @@ namespace DllLiveViewMan
         Form m_hWndCtrl;
         private bool m_bActivate;
         /// <summary>
-        /// Deactivating drops held keys, so a later keyup does not act on stale state.
+        /// Deactivating drops held keys with their PTZ, zoom and Alt state, so a key held before
+        /// neither acts on nor blocks the keys pressed after reactivation.
         /// </summary>
         public bool bActivate
         {
@@ -69,6 +70,9 @@ namespace DllLiveViewMan
                 if (!m_bActivate)
                 {
                     m_lstKeys.Clear();
+                    m_bUsePtz = false;
+                    m_bZoom = false;
+                    m_bAltKeyPressed = false;
                 }
             }
         }
@@ -177,7 +181,7 @@ namespace DllLiveViewMan
                 }
                 else
                 {
-                    if ((key & Keys.Return) == Keys.Return)
+                    if (key == Keys.Return)
                     {
                         m_bEnter = true;
                     }
@@ -272,7 +276,7 @@ namespace DllLiveViewMan
                         }
                     }
 
-                    if ((key & Keys.Return) == Keys.Return)
+                    if (key == Keys.Return)
                     {
                         m_bEnter = false;
                         m_lstKeys.Clear();
@@ -280,6 +284,7 @@ namespace DllLiveViewMan
                     else if (nKey == VK_MENU)
                     {
                         m_bAltKeyPressed = false;
+                        m_lstKeys.Clear();
                     }
                 }
             }

@@ -196,6 +196,20 @@ namespace DllLiveViewMan.Tests
         }
 
         [Fact]
+        public void AnEventTypeMissingFromTheEventTableNeitherPlaysNorOpensTheInstantViewer()
+        {
+            using (Live live = new Live())
+            {
+                ListAndSelect(live, NewLog(CameraID[0], EVENT_TYPE.USER_LOG));
+                ContextMenuStrip menu = live.Get<ContextMenuStrip>("m_ContextMenu");
+                menu.Items[0].PerformClick();
+                menu.Items[1].PerformClick();
+                Assert.Empty(live.Sent(REQ_TYPE.PLAY_EVENT_MESSAGE));
+                Assert.Empty(live.Sent(REQ_TYPE.INSTANT_EVETN_VIEW_EX));
+            }
+        }
+
+        [Fact]
         public void DraggingARowOntoTheScreenOpensItsCameraInTheTileUnderThePointer()
         {
             using (Live live = new Live())

@@ -68,6 +68,39 @@ namespace DllLiveViewMan.Tests
         }
 
         [Fact]
+        public void OnlyEnterSendsTheDigitsAndReleasingAltDropsThem()
+        {
+            Send(WM_SYSKEYDOWN, Keys.Menu);
+            Send(WM_SYSKEYUP, Keys.D1);
+            // M shares Enter's bits.
+            Send(WM_SYSKEYDOWN, Keys.M);
+            Send(WM_SYSKEYUP, Keys.M);
+            Send(WM_SYSKEYDOWN, Keys.Return);
+            Send(WM_SYSKEYUP, Keys.D2);
+            Send(WM_SYSKEYUP, Keys.Menu);
+            Send(WM_KEYDOWN, Keys.Left);
+            Assert.Equal(new[] { "D1 media", "Left" }, m_lstCall);
+        }
+
+        [Fact]
+        public void KeysHeldWhenTheFilterIsDeactivatedBlockNothingAfterItsReactivation()
+        {
+            Send(WM_KEYDOWN, Keys.Right);
+            m_Handler.bActivate = false;
+            m_Handler.bActivate = true;
+            Send(WM_KEYDOWN, Keys.Add);
+            m_Handler.bActivate = false;
+            m_Handler.bActivate = true;
+            Send(WM_KEYDOWN, Keys.Left);
+            Send(WM_SYSKEYDOWN, Keys.Menu);
+            m_Handler.bActivate = false;
+            m_Handler.bActivate = true;
+            Send(WM_KEYUP, Keys.D1);
+            Send(WM_KEYDOWN, Keys.Return);
+            Assert.Equal(new[] { "Right", "Add", "Left" }, m_lstCall);
+        }
+
+        [Fact]
         public void AnInactiveFilterLetsKeysPass()
         {
             m_Handler.bActivate = false;

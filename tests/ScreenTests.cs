@@ -183,6 +183,25 @@ namespace DllLiveViewMan.Tests
         }
 
         [Fact]
+        public void AShortcutOpensTheCameraOnceOnEachSelectedScreen()
+        {
+            using (Live live = new Live())
+            {
+                FormMultipleMonitor monitor = OpenMonitor(live);
+                List<MediaReq> lstReq = new List<MediaReq>();
+                XScreen.OnMediaRequest = (screen, lst) => lstReq.AddRange(lst);
+                foreach (XScreen screen in new[] { live.Screen, monitor.xScreen })
+                {
+                    screen.MediaClose_AllTiles(false);
+                    screen.bSelectedScreen = true;
+                }
+                live.Form.MediaOepnByShortCut(SampleSite.CameraID[0]);
+                Assert.Equal(new uint[] { 1, 2 }, lstReq.Select(r => r.m_nScreenID));
+                Assert.Single(monitor.xScreen.GetLayout().m_lstCamGUID, uid => uid == SampleSite.CameraID[0]);
+            }
+        }
+
+        [Fact]
         public void ControllerCommandsActOnTheSelectedScreen()
         {
             using (Live live = new Live())

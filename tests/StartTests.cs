@@ -160,6 +160,25 @@ namespace DllLiveViewMan.Tests
         }
 
         [Fact]
+        public void AMonitorsPanoramaLayoutMissingFromTheConfigsIsSkippedAndFullScreenStillTurnsOn()
+        {
+            using (Live live = new Live())
+            {
+                SampleSite.SysInfo.m_Monitor = new[] { SampleSite.SysInfo.m_Monitor[0], new MonitorInfo { m_nIndex = 2, m_nMaxTile = 16 } };
+                SampleSite.SysInfo.m_bFullScreen = true;
+                CommonMultiMonitor.FormMultipleMonitor monitor = new CommonMultiMonitor.FormMultipleMonitor(live.Form.GetAvailableXScreenID());
+                live.OnEvent(EVENT_TYPE.MULTI_MONITOR, SUB_EVENT_TYPE.MULTIMONITOR_CREATE, new CommonMultiMonitor.MultiMonitorObj { m_MultiMonitor = new[] { monitor } });
+                RequestObj res = new RequestObj(REQ_TYPE.GET_ENVIRONMENT, SUB_REQ_TYPE.ENVIRONMENT) { m_nParam = 1 };
+                res.m_lstData.Add(SampleSite.SavedEnvironment()[0]);
+                res.m_lstData.Add(new Layout { Uuid = Guid.NewGuid(), m_nScreenID = 2, m_nScreenMode = SCREEN_MODE.PANORAMA });
+                live.Input.OnResponse(res);
+
+                Assert.True(live.Form.bFullScreen);
+                Assert.True(monitor.bFullScreen);
+            }
+        }
+
+        [Fact]
         public void TheEnvironmentTurnsOnFullScreenAndTheAutoSequence()
         {
             using (Live live = new Live(setup: () => { SampleSite.SysInfo.m_bFullScreen = true; SampleSite.SysInfo.m_bAtuoSequence = true; }))
