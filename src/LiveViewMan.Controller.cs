@@ -81,15 +81,15 @@ namespace DllLiveViewMan {
                                 // already in the requested mode. Repeating a mode key does not
                                 // restart the VMM.
                                 if (!m_bOnMiniVmm) {
-                                    string chageVMM = "1";
+                                    string changeVMM = "1";
                                     ViewMenu.bVMMRunning = true;
-                                    ViewMenu_VMMRunEvent(chageVMM, EventArgs.Empty);
+                                    ViewMenu_VMMRunEvent(changeVMM, EventArgs.Empty);
                                 }
                             } else if (Ctrl.m_nTargetMode == CONTROLLER_TARGET_MODE.CONTROLLER_TARGET_MODE_LIVE) {
                                 if (m_bOnMiniVmm) {
-                                    string chageVMM = "0";
+                                    string changeVMM = "0";
                                     ViewMenu.bVMMRunning = false;
-                                    ViewMenu_VMMRunEvent(chageVMM, EventArgs.Empty);
+                                    ViewMenu_VMMRunEvent(changeVMM, EventArgs.Empty);
                                 }
                             }
                         }
@@ -300,15 +300,15 @@ namespace DllLiveViewMan {
 
             // Every XScreen command acts on the first screen marked selected. With no selected
             // screen the command is dropped, monitor stepping included.
-            XScreen selecterdXScreen = null;
+            XScreen selectedXScreen = null;
             for (int i = 0; i < screens.Length; i++) {
                 if (screens[i].bSelectedScreen) {
-                    selecterdXScreen = screens[i];
+                    selectedXScreen = screens[i];
                     break;
                 }
             }
 
-            if (selecterdXScreen == null)
+            if (selectedXScreen == null)
                 return;
             switch ((CONTROLLER_COMMAND)ctrl.m_nCommand) { 
                 case CONTROLLER_COMMAND.CONTROLLER_COMMAND_MONITOR_SELECTION://모니터 선택
@@ -340,44 +340,44 @@ namespace DllLiveViewMan {
                     }
                     return;
                 case CONTROLLER_COMMAND.CONTROLLER_COMMAND_BACKUP_ADD:
-                    if (selecterdXScreen == null)
+                    if (selectedXScreen == null)
                         return;
-                    selecterdXScreen.Req_AddBookMarkByController();
+                    selectedXScreen.Req_AddBookMarkByController();
                     break;
                 case CONTROLLER_COMMAND.CONTROLLER_COMMAND_FULL_SCREEN:
-                    if (selecterdXScreen == null)
+                    if (selectedXScreen == null)
                         return;
-                    selecterdXScreen.SetFullScreenByController();
+                    selectedXScreen.SetFullScreenByController();
                     break;
                 case CONTROLLER_COMMAND.CONTROLLER_COMMAND_ALL_CLEAR_CAM:
-                    if(selecterdXScreen == null)
+                    if(selectedXScreen == null)
                         return;
-                    selecterdXScreen.ResetEventStatus();
+                    selectedXScreen.ResetEventStatus();
                     break;
                 case CONTROLLER_COMMAND.CONTROLLER_COMMAND_MEDIA_OPEN:
                     // Media open needs a known shortcut camera. An unknown number gives Guid.Empty
                     // and no request is sent.
                     Guid stUID = GetShortCutCameraUID(""+ctrl.m_nIndex);
-                    if ((selecterdXScreen != null) && (stUID != Guid.Empty)) {
+                    if ((selectedXScreen != null) && (stUID != Guid.Empty)) {
                         List<MediaReq> lstMediaReq = new List<MediaReq>();
                         MediaReq Stream = new MediaReq();
                         Stream.Uuid = stUID;
                         Stream.m_nStreamType = STREAM_TYPE.STREAM_TYPE_MEDIA;
-                        Stream.m_nScreenID = selecterdXScreen.nScreenID;
+                        Stream.m_nScreenID = selectedXScreen.nScreenID;
                         lstMediaReq.Add(Stream);
 
                         // The request list is passed by ref, so the screen may change or replace
                         // it.
-                        selecterdXScreen.MediaOpen_FromSelectedTile(ref lstMediaReq);
+                        selectedXScreen.MediaOpen_FromSelectedTile(ref lstMediaReq);
                     }
                     break;
                 case CONTROLLER_COMMAND.CONTROLLER_COMMAND_TILE://타일 선택
 
-                    if (selecterdXScreen == null)
+                    if (selectedXScreen == null)
                         return;
                     // An index of -1 is a joystick direction, as in the mini VMM route.
                     if (ctrl.m_nIndex == -1) {
-                        selecterdXScreen.SelectTileByJoystic(ctrl.m_nSubCommand);
+                        selectedXScreen.SelectTileByJoystic(ctrl.m_nSubCommand);
                         return;
                     }
 
@@ -385,37 +385,37 @@ namespace DllLiveViewMan {
                     // dropped. Example: tile key 3 selects tile index 2.
                     if (ctrl.m_nIndex <= 0)
                         return;
-                    selecterdXScreen.SelectTileWithTileIndex((int)ctrl.m_nIndex - 1);
+                    selectedXScreen.SelectTileWithTileIndex((int)ctrl.m_nIndex - 1);
                     break;
 
                 case CONTROLLER_COMMAND.CONTROLLER_COMMAND_LAYOUT_DISPLAYMODE://레이아웃 모드
-                    if (selecterdXScreen == null)
+                    if (selectedXScreen == null)
                         return;
                     // Each display-mode value maps to one fixed grid pattern. A value not listed
                     // changes nothing. Mode 48 maps to the 7x7 pattern.
                     if (ctrl.m_nIndex == (int)CONTROLLER_TARGET_DISPLAYMODE.CONTROLLER_TARGET_DISPLAYMODE_1) {
-                        selecterdXScreen.SetLayoutPattern(LAYOUT_PATTERN.LAYOUT_PATTERN_1X1);
+                        selectedXScreen.SetLayoutPattern(LAYOUT_PATTERN.LAYOUT_PATTERN_1X1);
                     }
                     if (ctrl.m_nIndex == (int)CONTROLLER_TARGET_DISPLAYMODE.CONTROLLER_TARGET_DISPLAYMODE_4) {
-                        selecterdXScreen.SetLayoutPattern(LAYOUT_PATTERN.LAYOUT_PATTERN_2X2);
+                        selectedXScreen.SetLayoutPattern(LAYOUT_PATTERN.LAYOUT_PATTERN_2X2);
                     }
                     if (ctrl.m_nIndex == (int)CONTROLLER_TARGET_DISPLAYMODE.CONTROLLER_TARGET_DISPLAYMODE_9) {
-                        selecterdXScreen.SetLayoutPattern(LAYOUT_PATTERN.LAYOUT_PATTERN_3X3);
+                        selectedXScreen.SetLayoutPattern(LAYOUT_PATTERN.LAYOUT_PATTERN_3X3);
                     }
                     if (ctrl.m_nIndex == (int)CONTROLLER_TARGET_DISPLAYMODE.CONTROLLER_TARGET_DISPLAYMODE_16) {
-                        selecterdXScreen.SetLayoutPattern(LAYOUT_PATTERN.LAYOUT_PATTERN_4X4);
+                        selectedXScreen.SetLayoutPattern(LAYOUT_PATTERN.LAYOUT_PATTERN_4X4);
                     }
                     if (ctrl.m_nIndex == (int)CONTROLLER_TARGET_DISPLAYMODE.CONTROLLER_TARGET_DISPLAYMODE_25) {
-                        selecterdXScreen.SetLayoutPattern(LAYOUT_PATTERN.LAYOUT_PATTERN_5X5);
+                        selectedXScreen.SetLayoutPattern(LAYOUT_PATTERN.LAYOUT_PATTERN_5X5);
                     }
                     if (ctrl.m_nIndex == (int)CONTROLLER_TARGET_DISPLAYMODE.CONTROLLER_TARGET_DISPLAYMODE_36) {
-                        selecterdXScreen.SetLayoutPattern(LAYOUT_PATTERN.LAYOUT_PATTERN_6X6);
+                        selectedXScreen.SetLayoutPattern(LAYOUT_PATTERN.LAYOUT_PATTERN_6X6);
                     }
                     if (ctrl.m_nIndex == (int)CONTROLLER_TARGET_DISPLAYMODE.CONTROLLER_TARGET_DISPLAYMODE_48) {
-                        selecterdXScreen.SetLayoutPattern(LAYOUT_PATTERN.LAYOUT_PATTERN_7X7);
+                        selectedXScreen.SetLayoutPattern(LAYOUT_PATTERN.LAYOUT_PATTERN_7X7);
                     }
                     if (ctrl.m_nIndex == (int)CONTROLLER_TARGET_DISPLAYMODE.CONTROLLER_TARGET_DISPLAYMODE_64) {
-                        selecterdXScreen.SetLayoutPattern(LAYOUT_PATTERN.LAYOUT_PATTERN_8X8);
+                        selectedXScreen.SetLayoutPattern(LAYOUT_PATTERN.LAYOUT_PATTERN_8X8);
                     }
 
                     break;
@@ -635,7 +635,7 @@ namespace DllLiveViewMan {
             // Without the confirm menu the fixed keywords 1, 2 and 4 map to built-in texts, and
             // other numbers leave the keyword empty. With the menu, the keyword is looked up in
             // the configured confirm types.
-            if (bConfrimMenuItem == false) {
+            if (bConfirmMenuItem == false) {
                 if (log.m_strKeyword == "1") //Normal
                     logTagObj.m_strKeyword = CommonLanguage.GetText("IDS_CMS_EVENT_NORMAL");
                 else if (log.m_strKeyword == "2")

@@ -24,18 +24,18 @@ namespace DllLiveViewMan
             CommonLib.Channels.Layout tmpLayout = null;
             // Any config that is not exactly a Layout (subclasses included) is treated as not
             // found and gives null.
-            CommonLib.Channels.BaseConfig tmepBaseForm = m_DataCenter.GetConfig(uid);
-            if (tmepBaseForm != null)
+            CommonLib.Channels.BaseConfig baseConfig = m_DataCenter.GetConfig(uid);
+            if (baseConfig != null)
             {
-                if (tmepBaseForm.GetType() == typeof(CommonLib.Channels.Layout))
+                if (baseConfig.GetType() == typeof(CommonLib.Channels.Layout))
                 {
-                    tmpLayout = (CommonLib.Channels.Layout)tmepBaseForm;
+                    tmpLayout = (CommonLib.Channels.Layout)baseConfig;
                 }
             }
 
             if (tmpLayout != null)
             {
-                return GetDevcieLayout(tmpLayout);
+                return GetDeviceLayout(tmpLayout);
             }
             else
             {
@@ -71,7 +71,7 @@ namespace DllLiveViewMan
             SetText();
             LangStrings.Str_Device = CommonLanguage.GetText("IDS_CMS_DEVICE");
             LangStrings.Str_VideoLoss = CommonLanguage.GetText("IDS_CMS_VIDEO_LOSS");
-            LangStrings.Str_Alram = CommonLanguage.GetText("IDS_CMS_ALARM");
+            LangStrings.Str_Alarm = CommonLanguage.GetText("IDS_CMS_ALARM");
             LangStrings.Str_Motion = CommonLanguage.GetText("IDS_CMS_MOTION");
             LangStrings.Str_EventType = CommonLanguage.GetText("IDS_CMS_OCCUREVENT_TYPE");
             LangStrings.Str_Description = CommonLanguage.GetText("IDS_CMS_EVENT_DESCRIPTION");
@@ -82,7 +82,7 @@ namespace DllLiveViewMan
             LangStrings.Str_OccurDevice = CommonLanguage.GetText("IDS_CMS_EVENT_OCCUR_DEVICE");
             LangStrings.Str_MotionDescription = CommonLanguage.GetText("IDS_CMS_LOG_MOTION");
             LangStrings.Str_SensorDescription = CommonLanguage.GetText("IDS_CMS_SENSOR");
-            LangStrings.Str_ViedoLossDescription = CommonLanguage.GetText("IDS_CMS_LOG_VEIDOLOSS");
+            LangStrings.Str_VideoLossDescription = CommonLanguage.GetText("IDS_CMS_LOG_VEIDOLOSS");
             LangStrings.Str_DeviceConnectDescription = CommonLanguage.GetText("IDS_CMS_LOG_CONNECT");
             LangStrings.Str_DeviceDisConnectDescription = CommonLanguage.GetText("IDS_CMS_LOG_DISCONNECT");
             LangStrings.Str_LoginDescription = CommonLanguage.GetText("IDS_CMS_LOG_LOGIN");
@@ -93,8 +93,8 @@ namespace DllLiveViewMan
             LangStrings.Str_UiUnLockDescription = CommonLanguage.GetText("IDS_CMS_LOG_UI_UNLOCK");
             LangStrings.Str_AddUserDescription = CommonLanguage.GetText("IDS_CMS_LOG_ADD_USER");
             LangStrings.Str_AddUserGroupDescription = CommonLanguage.GetText("IDS_CMS_LOG_ADD_USERGROUP");
-            LangStrings.Str_DeteleUserDescription = CommonLanguage.GetText("IDS_CMS_LOG_DELETE_USER");
-            LangStrings.Str_DeteleUserGroupDescription = CommonLanguage.GetText("IDS_CMS_LOG_DELETE_USERGROUP");
+            LangStrings.Str_DeleteUserDescription = CommonLanguage.GetText("IDS_CMS_LOG_DELETE_USER");
+            LangStrings.Str_DeleteUserGroupDescription = CommonLanguage.GetText("IDS_CMS_LOG_DELETE_USERGROUP");
             LangStrings.Str_SystemConfigExportDescription = CommonLanguage.GetText("IDS_CMS_LOG_SYSTEM_CONFIG_EXPORT");
             LangStrings.Str_SystemConfigImportDescription = CommonLanguage.GetText("IDS_CMS_LOG_SYSTEM_CONFIG_IMPORT");
             LangStrings.Str_SystemConfigStartDescription = CommonLanguage.GetText("IDS_CMS_LOG_SYSTEM_START");
@@ -201,7 +201,7 @@ namespace DllLiveViewMan
             // later.
             m_rectCurrentMonitor = Screen.AllScreens[index].Bounds;
 
-            bool bVisible = false;
+            bool bResized = false;
             int nGapX = 0, nGapY = 0;
 
             // The width is checked against Bounds but the height against WorkingArea, so the
@@ -211,17 +211,17 @@ namespace DllLiveViewMan
             {
                 nGapX = this.Width - Screen.AllScreens[index].Bounds.Width;
                 this.Width = Screen.AllScreens[index].Bounds.Width;
-                bVisible = true;
+                bResized = true;
             }
 
             if (this.Height > Screen.AllScreens[index].WorkingArea.Height)
             {
                 nGapY = this.Height - Screen.AllScreens[index].WorkingArea.Height;
                 this.Height = Screen.AllScreens[index].WorkingArea.Height;
-                bVisible = true;
+                bResized = true;
             }
 
-            if (bVisible)
+            if (bResized)
             {
                 FormHeader.Size = new Size(this.Width, 29);
                 // 835, 519 and 1000 are the designer sizes of these panels. Each is shrunk by
@@ -302,7 +302,7 @@ namespace DllLiveViewMan
         /// 단축키에 의한 mediaopen
         /// </summary>
         /// <param name="uid"></param>
-        public void MediaOepnByShortCut(Guid uid)
+        public void MediaOpenByShortCut(Guid uid)
         {
             Camera tmpCamChannel = m_DataCenter.GetChannel(uid) as Camera;
             if (tmpCamChannel != null)
@@ -623,7 +623,7 @@ namespace DllLiveViewMan
         }
 
 
-        private void ExcuteFullScreen()
+        private void ExecuteFullScreen()
         {
             // The pre-full-screen geometry is saved only on entry, so repeated calls while already
             // full screen do not overwrite it.
@@ -645,7 +645,7 @@ namespace DllLiveViewMan
             }
             else if (m_bBroadCastOn)
             {
-                m_BroadCastSpliter.Panel2.Controls.Remove(m_LiveSplitContainer);
+                m_BroadCastSplitter.Panel2.Controls.Remove(m_LiveSplitContainer);
             }
             else
             {

@@ -73,7 +73,7 @@ namespace DllLiveViewMan
 
             if (EvtObj.m_nSubCommand == SUB_EVENT_TYPE.SUB_EVENT_ASSIGN_DEC)
             {
-                UpdateAssginedDeviceVideo(EvtObj);
+                UpdateAssignedDeviceVideo(EvtObj);
             }
             else if (EvtObj.m_nSubCommand == SUB_EVENT_TYPE.SUB_EVENT_MODIFY_USERGROUP)
             {
@@ -187,12 +187,12 @@ namespace DllLiveViewMan
             }
         }
 
-        public void UpdateAssginedDeviceVideo(EventObj EvtObj)
+        public void UpdateAssignedDeviceVideo(EventObj EvtObj)
         {
             if (EvtObj.m_lstData != null && EvtObj.m_lstData.Count > 0 && EvtObj.m_lstData[0].GetType() == typeof(SiteTableInfo))
             {
-                SiteTableInfo SiteTable = (SiteTableInfo)EvtObj.m_lstData[0];
-                SiteTableInfo.OPERATION nOperation = SiteTable.Operation;
+                SiteTableInfo siteTableInfo = (SiteTableInfo)EvtObj.m_lstData[0];
+                SiteTableInfo.OPERATION nOperation = siteTableInfo.Operation;
 
                 // Only a DELETE operation closes video. Other site table changes leave the screens
                 // as they are.
@@ -208,7 +208,7 @@ namespace DllLiveViewMan
                     if (TempLayout.m_lstCamGUID[i] != Guid.Empty)
                     {
                         {
-                            List<SiteTableInfo.ChannelAssignInfo> Channels = SiteTable.ChannelNodeList.FindAll(delegate(SiteTableInfo.ChannelAssignInfo da)
+                            List<SiteTableInfo.ChannelAssignInfo> Channels = siteTableInfo.ChannelNodeList.FindAll(delegate(SiteTableInfo.ChannelAssignInfo da)
                             {
                                 return da.CHMapGUID == TempLayout.m_lstCamGUID[i];
                             });
@@ -238,7 +238,7 @@ namespace DllLiveViewMan
                         {
                             if (TempLayout.m_lstCamGUID[i] != Guid.Empty)
                             {
-                                List<SiteTableInfo.ChannelAssignInfo> Channels = SiteTable.ChannelNodeList.FindAll(delegate(SiteTableInfo.ChannelAssignInfo da)
+                                List<SiteTableInfo.ChannelAssignInfo> Channels = siteTableInfo.ChannelNodeList.FindAll(delegate(SiteTableInfo.ChannelAssignInfo da)
                                 {
                                     return da.CHMapGUID == TempLayout.m_lstCamGUID[i];
                                 });
@@ -301,7 +301,7 @@ namespace DllLiveViewMan
                             if (bRunning == false)
                             {
                                 LiveMenu.SetStateSequenceBt(false);
-                                m_bSeqeunceOn = false;
+                                m_bSequenceOn = false;
                             }
                         }
                         StopSequence();
@@ -355,7 +355,7 @@ namespace DllLiveViewMan
             }
 
             EVENT_TYPE CurEvent = EVENT_TYPE.EVENT_COMMAND_NULL;
-            Log failureLog = null;
+            Log eventLog = null;
             EventActionInfo actionInfo = null;
 
             LogManager.OutputDebugString(LOG_TYPE.DetailInfo, this , "[DllLiveViewMan / OnEventAction()]", SUB_LOG_TYPE.PTZ);
@@ -366,7 +366,7 @@ namespace DllLiveViewMan
                 if (EvtObj.m_lstData.Count > 0 && EvtObj.m_lstData[0].GetType() == typeof(EventActionInfo))
                 {
                     actionInfo = (EventActionInfo)EvtObj.m_lstData[0];
-                    failureLog = actionInfo.m_MetaInfo.m_Log as Log;
+                    eventLog = actionInfo.m_MetaInfo.m_Log as Log;
                 }
             }
             else
@@ -379,8 +379,8 @@ namespace DllLiveViewMan
                     {
                         if (EvtObj.m_lstData[i].GetType() == typeof(Log))
                         {
-                            failureLog = ((Log)EvtObj.m_lstData[i]);
-                            EvtObj.m_Uuid = failureLog.Uuid;
+                            eventLog = ((Log)EvtObj.m_lstData[i]);
+                            EvtObj.m_Uuid = eventLog.Uuid;
                         }
                         else if (EvtObj.m_lstData[i].GetType() == typeof(EventActionTable))
                         {
@@ -389,7 +389,7 @@ namespace DllLiveViewMan
                             // camera of the last one is used. The log attached is the one read
                             // before the table, whether or not a camera is flagged.
                             actionInfo = new EventActionInfo(Guid.Empty, Guid.Empty);
-                            actionInfo.m_MetaInfo.m_Log = failureLog;
+                            actionInfo.m_MetaInfo.m_Log = eventLog;
                             for (int j = 0; j < table.m_lstAction.Count; j++)
                             {
                                 if (((EventActionTable.CameraAction)table.m_lstAction[j]).m_bInstantViewer == 1)
@@ -403,11 +403,11 @@ namespace DllLiveViewMan
             }
 
             // Nothing is routed without a log.
-            if (failureLog == null)
+            if (eventLog == null)
                 return;
 
-            CurEvent = CommUtil.GetEventType(failureLog);
-            LogManager.OutputDebugString(LOG_TYPE.DetailInfo, this , "EvnetType: " + CurEvent.ToString() + " / UID: " + failureLog.Uuid.ToString(), SUB_LOG_TYPE.PTZ);
+            CurEvent = CommUtil.GetEventType(eventLog);
+            LogManager.OutputDebugString(LOG_TYPE.DetailInfo, this , "EvnetType: " + CurEvent.ToString() + " / UID: " + eventLog.Uuid.ToString(), SUB_LOG_TYPE.PTZ);
 
             bool bActionDeviceTriggered = false;
 
@@ -418,7 +418,7 @@ namespace DllLiveViewMan
                 {
                     // A failed confirmation turns the event into a clear-view request, so the
                     // screens clear the view.
-                    if (failureLog.m_nStatus == CONFIRM_STATUS.FAIL_CONFIRM)
+                    if (eventLog.m_nStatus == CONFIRM_STATUS.FAIL_CONFIRM)
                     {
                         eActionCamera.m_nSubCommand = SUB_EVENT_TYPE.SUB_EVENT_CLEARVIEW;
                         eActionCamera.m_nStatus = CONFIRM_STATUS.FAIL_CONFIRM;
@@ -437,7 +437,7 @@ namespace DllLiveViewMan
                 EventObj eActionTrigger = GetTempEventObj(EvtObj, CurEvent, actionInfo.m_MetaInfo.m_Log.Uuid);
                 if (eActionTrigger != null)
                 {
-                    if (failureLog.m_nStatus == CONFIRM_STATUS.FAIL_CONFIRM)
+                    if (eventLog.m_nStatus == CONFIRM_STATUS.FAIL_CONFIRM)
                     {
                         eActionTrigger.m_nSubCommand = SUB_EVENT_TYPE.SUB_EVENT_CLEARVIEW;
                         eActionTrigger.m_nStatus = CONFIRM_STATUS.FAIL_CONFIRM;
@@ -478,7 +478,7 @@ namespace DllLiveViewMan
                             {
                                 // The uid is set again so the event targets the linked camera.
                                 eSensorCamera.m_Uuid = TempSensor.m_lstCameraGuid[i];
-                                if (failureLog.m_nStatus == CONFIRM_STATUS.FAIL_CONFIRM)
+                                if (eventLog.m_nStatus == CONFIRM_STATUS.FAIL_CONFIRM)
                                 {
                                     eSensorCamera.m_nSubCommand = SUB_EVENT_TYPE.SUB_EVENT_CLEARVIEW;
                                     eSensorCamera.m_nStatus = CONFIRM_STATUS.FAIL_CONFIRM;
@@ -503,7 +503,7 @@ namespace DllLiveViewMan
                 EventObj eTrigger = GetTempEventObj(EvtObj, CurEvent, EvtObj.m_Uuid);
                 if (eTrigger != null)
                 {
-                    if (failureLog.m_nStatus == CONFIRM_STATUS.FAIL_CONFIRM)
+                    if (eventLog.m_nStatus == CONFIRM_STATUS.FAIL_CONFIRM)
                     {
                         eTrigger.m_nSubCommand = SUB_EVENT_TYPE.SUB_EVENT_CLEARVIEW;
                         eTrigger.m_nStatus = CONFIRM_STATUS.FAIL_CONFIRM;
@@ -518,7 +518,7 @@ namespace DllLiveViewMan
                 }
             }
         }
-        private void PassEvtToThumnailList( EventObj EvtObj)
+        private void PassEvtToThumbnailList( EventObj EvtObj)
         {
             // Emergency and detect events always reach the thumbnail list. Other commands are
             // dropped.

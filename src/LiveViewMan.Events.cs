@@ -40,7 +40,7 @@ namespace DllLiveViewMan
 
             if (m_bLiveViewerAuth)
             {    
-                PassEvtToThumnailList(EvtObj);
+                PassEvtToThumbnailList(EvtObj);
             }
 
             // Log payloads are added to the event log, except PTZ-authorize-apply logs, which go
@@ -172,7 +172,7 @@ namespace DllLiveViewMan
                     // Clearing the login-check flag before saving the environment marks the
                     // session as ended for later login handling.
                     m_bCheckLoginState = false;
-                    Req_SetLastEnvrioMent();
+                    Req_SetLastEnvironment();
                     break;
                 case EVENT_TYPE.INSERT_OBJECT:
                     NotifyToTree(EvtObj);
@@ -326,7 +326,7 @@ namespace DllLiveViewMan
 
                         LiveMenu.SetStateSequenceBt(false);
                         m_bRunningSeq = false;
-                        m_bSeqeunceOn = false;
+                        m_bSequenceOn = false;
                     }
 
                     break;
@@ -385,7 +385,7 @@ namespace DllLiveViewMan
             r.Width = rect.Width;
             r.Height = rect.Height;
 
-            RequriedRect = r;
+            RequiredRect = r;
 
             PTZInfo ptzinfo = m_PanoramaLayoutMediator.GetPTZInfoByRect(r);
 
@@ -414,13 +414,13 @@ namespace DllLiveViewMan
             // redraws the area when it has been reset to -1.
             RequiredZoom = (float)ptzinfo.zoomRatio;
 
-            RequriedPtzCtrl = ptz;
+            RequiredPtzCtrl = ptz;
 
             Req.m_lstData.Add(ptz);
 
-            // bNofi marks a move as pending; camera reports do not redraw the area until
+            // bPtzMovePending marks a move as pending; camera reports do not redraw the area until
             // CheckMovePos sees the camera reach the target.
-            bNofi = true;
+            bPtzMovePending = true;
 
             Request(ref Req);
             // Blocks the calling thread for one second after sending the request.
@@ -437,18 +437,18 @@ namespace DllLiveViewMan
             bool finishPanRequest = false;
             bool finishTiltRequest = false;
 
-            if (RequriedPtzCtrl == null) return true;
+            if (RequiredPtzCtrl == null) return true;
 
-            if ((Math.Round(RequriedPtzCtrl.m_fPan) == Math.Round(ptz.m_fPan)) ||            
-                (Math.Round(RequriedPtzCtrl.m_fPan) == (Math.Round(ptz.m_fPan) + 1)) ||
-                 (Math.Round(RequriedPtzCtrl.m_fPan) == (Math.Round(ptz.m_fPan) - 1)))
+            if ((Math.Round(RequiredPtzCtrl.m_fPan) == Math.Round(ptz.m_fPan)) ||            
+                (Math.Round(RequiredPtzCtrl.m_fPan) == (Math.Round(ptz.m_fPan) + 1)) ||
+                 (Math.Round(RequiredPtzCtrl.m_fPan) == (Math.Round(ptz.m_fPan) - 1)))
             {
                  finishPanRequest = true;
             }
 
-            if ((Math.Round(RequriedPtzCtrl.m_fTilt) == Math.Round(ptz.m_fTilt)) ||
-                (Math.Round(RequriedPtzCtrl.m_fTilt) == (Math.Round(ptz.m_fTilt) + 1)) ||
-                 (Math.Round(RequriedPtzCtrl.m_fTilt) == (Math.Round(ptz.m_fTilt) - 1)))
+            if ((Math.Round(RequiredPtzCtrl.m_fTilt) == Math.Round(ptz.m_fTilt)) ||
+                (Math.Round(RequiredPtzCtrl.m_fTilt) == (Math.Round(ptz.m_fTilt) + 1)) ||
+                 (Math.Round(RequiredPtzCtrl.m_fTilt) == (Math.Round(ptz.m_fTilt) - 1)))
             {
                 finishTiltRequest = true;
             }
@@ -484,12 +484,12 @@ namespace DllLiveViewMan
                                 existScreenMode = true;
                         }
 
-                        if (m_CurrentPanoramaLayoutUID != Guid.Empty)
+                        if (m_CurrentPanoramaCamUID != Guid.Empty)
                         {
                             if (!existScreenMode)
                             {
-                                ReqStartAbsPTZ(m_CurrentPanoramaLayoutUID, false);
-                                m_CurrentPanoramaLayoutUID = Guid.Empty;
+                                ReqStartAbsPTZ(m_CurrentPanoramaCamUID, false);
+                                m_CurrentPanoramaCamUID = Guid.Empty;
                             }
                         }
                         return;
@@ -501,7 +501,7 @@ namespace DllLiveViewMan
                     if (currPtzInfo != null)
                     {
                         // main Pan,tilt,zoom 값이 다를 때 or screen notify
-                        if ((currPtzInfo.horAngle != ptz.m_fPan || currPtzInfo.verAngle != ptz.m_fTilt || currPtzInfo.zoomRatio != ptz.m_fZoom || bFirstLoadLayut) && bNofi == false)
+                        if ((currPtzInfo.horAngle != ptz.m_fPan || currPtzInfo.verAngle != ptz.m_fTilt || currPtzInfo.zoomRatio != ptz.m_fZoom || bFirstLoadLayout) && bPtzMovePending == false)
                         {                          
                             if (Math.Round(RequiredZoom, 1) == -1.0f)
                             {      
@@ -531,7 +531,7 @@ namespace DllLiveViewMan
 
                                     if (ok)
                                     {
-                                        bFirstLoadLayut = false;
+                                        bFirstLoadLayout = false;
                                     }
                                 }
 
@@ -544,7 +544,7 @@ namespace DllLiveViewMan
                     // Notify Message 와 같으면
                     if (CheckMovePos(ptz))
                     {
-                        bNofi = false;
+                        bPtzMovePending = false;
                     }
 
                     // The latest report is stored as the current position for the next comparison,
@@ -584,11 +584,11 @@ namespace DllLiveViewMan
                     // Convert to Bitmap
                     System.Drawing.Bitmap bmp = CommonMenuControlLib.CommonFunction.CopyDataToBitmap(width, height, buffer);
 
-                    byte[] converterdDepthImage = m_PanoramaLayoutMediator.ConvertBGRAImage(bmp);
+                    byte[] convertedDepthImage = m_PanoramaLayoutMediator.ConvertBGRAImage(bmp);
 
                     ret = new PanoImage()
                     {
-                        m_btFrame = converterdDepthImage,
+                        m_btFrame = convertedDepthImage,
                         m_nBufferSize = bmp.Width * bmp.Height * 4,
                         m_nHeight = height,
                         m_nWidth = width

@@ -218,7 +218,7 @@ namespace DllLiveViewMan
             }
         }
 
-        private void CreateVMMConatiner()
+        private void CreateVMMContainer()
         {
             m_miniVMMSplitContainer.Size = new Size(m_VerTreeFrame.Panel2.Width, m_VerTreeFrame.Panel2.Height - 34);
             m_miniVMMSplitContainer.Orientation = Orientation.Vertical;
@@ -283,15 +283,15 @@ namespace DllLiveViewMan
         private delegate void Del_ResetButton(object sender, EventArgs e);
         private delegate void DelegateCheckTreeControl(RequestObj ReqObj);
         private delegate void DelegateAddPosReceipt(UInt32 posId, MetaFrame metadata);
-        private delegate void DelePTZAthorityForm(int MessageNum);
+        private delegate void DelePTZAuthorityForm(int MessageNum);
         public delegate void DelegateSetText();
         private delegate void DeleShowVMControllerUI(string strShow);
         public delegate void delegateShowMessage();
-        public struct EventLIstLanguage
+        public struct EventListLanguage
         {
             public string Str_Device;
             public string Str_VideoLoss;
-            public string Str_Alram;
+            public string Str_Alarm;
             public string Str_Motion;
             public string Str_EventType;
             public string Str_Description;
@@ -306,7 +306,7 @@ namespace DllLiveViewMan
             public string Str_EnteringDescription;
             public string Str_AppearingDescription;
             public string Str_DisAppearingDescription;
-            public string Str_ViedoLossDescription;
+            public string Str_VideoLossDescription;
             public string Str_SceneChangeDescription;
             public string Str_DeviceConnectDescription;
             public string Str_DeviceDisConnectDescription;
@@ -319,8 +319,8 @@ namespace DllLiveViewMan
             public string Str_UiUnLockDescription;
             public string Str_AddUserDescription;
             public string Str_AddUserGroupDescription;
-            public string Str_DeteleUserDescription;
-            public string Str_DeteleUserGroupDescription;
+            public string Str_DeleteUserDescription;
+            public string Str_DeleteUserGroupDescription;
             public string Str_SystemConfigExportDescription;
             public string Str_SystemConfigImportDescription;
             public string Str_SystemConfigStartDescription;

@@ -310,8 +310,8 @@ namespace DllLiveViewMan
             get { return m_xScreen; }
         }
 
-        public uint ReqeustCamUID { get; set; }
-        public uint ReqeustTileUID { get; set; }
+        public uint RequestCamUID { get; set; }
+        public uint RequestTileUID { get; set; }
 
         public void SetDefaultFont()
         {
@@ -330,7 +330,7 @@ namespace DllLiveViewMan
                 {
                     // Reset state so the panorama layout loads fresh.
                     RequiredZoom = -1;
-                    bFirstLoadLayut = true;
+                    bFirstLoadLayout = true;
 
                     m_PanoramaLayoutMediator.SetPanoramaInfo(nLayoutUID);
                     m_PanoramaLayoutMediator.SetCurrentLayout(nlayout);
@@ -339,11 +339,11 @@ namespace DllLiveViewMan
                 {
                     // If the main screen is not the selected one, the panorama is applied to
                     // whichever sub monitor screen is selected.
-                    foreach (var tt in m_frmMonitor)
+                    foreach (var monitorForm in m_frmMonitor)
                     {
-                        if (tt.m_xScreen.bSelectedScreen == true)
+                        if (monitorForm.m_xScreen.bSelectedScreen == true)
                         {
-                            tt.SetPanoramaInfo(nLayoutUID);
+                            monitorForm.SetPanoramaInfo(nLayoutUID);
                         }
                     }
                 }
@@ -351,17 +351,17 @@ namespace DllLiveViewMan
 
                 // Absolute PTZ is stopped on the previous panorama camera before it is started on
                 // the new one, so at most one such camera is active.
-                if (m_CurrentPanoramaLayoutUID != System.Guid.Empty)
-                    this.ReqStartAbsPTZ(m_CurrentPanoramaLayoutUID, false);
-                m_CurrentPanoramaLayoutUID = nlayout.m_PanoramaInfo.m_nPanoramaCamGUID;
+                if (m_CurrentPanoramaCamUID != System.Guid.Empty)
+                    this.ReqStartAbsPTZ(m_CurrentPanoramaCamUID, false);
+                m_CurrentPanoramaCamUID = nlayout.m_PanoramaInfo.m_nPanoramaCamGUID;
                 this.ReqStartAbsPTZ(nlayout.m_PanoramaInfo.m_nPanoramaCamGUID, true);
             }
             else
             {
                 // A non-panorama layout, or an unknown one, stops the current panorama PTZ.
-                // m_CurrentPanoramaLayoutUID is kept.
-                if (m_CurrentPanoramaLayoutUID != System.Guid.Empty)
-                    this.ReqStartAbsPTZ(m_CurrentPanoramaLayoutUID, false);
+                // m_CurrentPanoramaCamUID is kept.
+                if (m_CurrentPanoramaCamUID != System.Guid.Empty)
+                    this.ReqStartAbsPTZ(m_CurrentPanoramaCamUID, false);
             }
         }
 
@@ -388,7 +388,7 @@ namespace DllLiveViewMan
         {
         }
 
-        public static int GetDataListViewWidth(string strKeyName, int nOriValue)
+        public static int GetDataListViewIntValue(string strKeyName, int nOriValue)
         {
             // If the INI value is missing or not a number, the passed default is returned. For
             // example, "abc" with a default of 120 returns 120.
@@ -460,8 +460,8 @@ namespace DllLiveViewMan
                                     // active, since those forms share this window's keys.
                                     if (ctl.Name != "FormMultipleMonitor")
                                     {
-                                        if (this.m_LIveViewerKeyEventHandler != null)
-                                            this.m_LIveViewerKeyEventHandler.bActivate = false;
+                                        if (this.m_LiveViewerKeyEventHandler != null)
+                                            this.m_LiveViewerKeyEventHandler.bActivate = false;
                                     }
                                     // A PTZ key held while focus leaves would otherwise keep the
                                     // camera moving, so a NONE action is sent to stop it.
@@ -484,8 +484,8 @@ namespace DllLiveViewMan
                         {
                             SetFormHeaderImage(true);
 
-                            if (this.m_LIveViewerKeyEventHandler != null)
-                                this.m_LIveViewerKeyEventHandler.bActivate = true;
+                            if (this.m_LiveViewerKeyEventHandler != null)
+                                this.m_LiveViewerKeyEventHandler.bActivate = true;
                         }
                     }
                     break;
@@ -496,8 +496,8 @@ namespace DllLiveViewMan
                     {
                         SetFormHeaderImage(false);
 
-                        if (this.m_LIveViewerKeyEventHandler != null)
-                            this.m_LIveViewerKeyEventHandler.bActivate = false;
+                        if (this.m_LiveViewerKeyEventHandler != null)
+                            this.m_LiveViewerKeyEventHandler.bActivate = false;
 
                         if (xScreen.m_bPtzKeyDown == true)
                             m_TreeCtrl.Req_PTZControl_KeyDown(PTZ_ACTION.PTZ_ACTION_NONE);
@@ -645,7 +645,7 @@ namespace DllLiveViewMan
             }
         }
 
-        public void ShowWaringText()
+        public void ShowWarningText()
         {
             OneBtnForm msgForm = new OneBtnForm(LangStrings.Str_Warning, MSG_IMAGE_TYPE.TYPE_WARNING, Screen.FromControl(this));
             msgForm.TopMost = true;
@@ -653,7 +653,7 @@ namespace DllLiveViewMan
             msgForm.Show();
         }
 
-        public void ShowSeqenuceResettingText()
+        public void ShowSequenceResettingText()
         {
             OneBtnForm msgForm = new OneBtnForm(LangStrings.Str_Warning, MSG_IMAGE_TYPE.TYPE_WARNING, Screen.FromControl(this));
             msgForm.TopMost = true;
@@ -671,7 +671,7 @@ namespace DllLiveViewMan
             bool bStartErrorOccured = false;
 
             // stop 시퀀스 기능이 있어 두개로 나누어줘야함.
-            if (m_bSeqeunceOn == false)
+            if (m_bSequenceOn == false)
             {
                 // main monitor
                 FormMultipleMonitor.SequenceInfo seqInfo = GetMonitorLayout((int)MonitorListIndex.MAIN_SCREEN_MONITOR);
@@ -682,7 +682,7 @@ namespace DllLiveViewMan
                     // that monitor is skipped.
                     if (xScreen.nScreenMode != SCREEN_MODE.SINGLE_MODE)
                     {
-                        ShowWaringText();
+                        ShowWarningText();
                     }
                     else
                     {
@@ -711,7 +711,7 @@ namespace DllLiveViewMan
                         {
                             if (m_frmMonitor[nIndex].xScreen.nScreenMode != SCREEN_MODE.SINGLE_MODE)
                             {
-                                ShowWaringText();
+                                ShowWarningText();
                             }
                             else
                             {
@@ -726,12 +726,12 @@ namespace DllLiveViewMan
 
                 if(bStartErrorOccured)
                 {
-                    ShowSeqenuceResettingText(); 
+                    ShowSequenceResettingText(); 
                 }
                 // main monitor와 sub monitor가 동작하고 있으면 On.
                 if (m_bRunningSeq == true)
                 {
-                    m_bSeqeunceOn = true;
+                    m_bSequenceOn = true;
                     LiveMenu.SetStateSequenceBt(true);
                 }
             }
@@ -749,7 +749,7 @@ namespace DllLiveViewMan
                         m_frmMonitor[nIndex].StopSequence();
                     }
                 }
-                 m_bSeqeunceOn = false;
+                 m_bSequenceOn = false;
             }
         }
 
@@ -775,7 +775,7 @@ namespace DllLiveViewMan
             System.Windows.Forms.Timer timer = (System.Windows.Forms.Timer)sender;
             FormMultipleMonitor.SequenceInfo seqInfo = (FormMultipleMonitor.SequenceInfo)timer.Tag;
 
-            int SPI_GETSCREENSAVERRUNNING = -1;
+            int nScreenSaverRunning = -1;
             uint nStartTick = Win32API.GetTickCount();
             uint nEndTick = 0;
             try
@@ -783,15 +783,15 @@ namespace DllLiveViewMan
                 // The timer is disabled during the work so ticks cannot stack up while a layout
                 // loads.
                 m_FormSeqTimer.Enabled = false;
-                Win32API.SystemParametersInfo(Win32API.SPI_GETSCREENSAVERRUNNING, 0, ref SPI_GETSCREENSAVERRUNNING, 0);
+                Win32API.SystemParametersInfo(Win32API.SPI_GETSCREENSAVERRUNNING, 0, ref nScreenSaverRunning, 0);
                 // While the screen saver runs, the layout is not changed, but the timer is still
                 // rescheduled.
-                if (SPI_GETSCREENSAVERRUNNING == 0)
+                if (nScreenSaverRunning == 0)
                 {
                     // The index wraps to 0 past the end. With 3 layouts the order is 0, 1, 2, 0,
                     // 1, and so on.
                     seqInfo.nSequence = (seqInfo.nSequence < seqInfo.lstLayout.Count) ? seqInfo.nSequence : 0;
-                    xScreen.SetLayout(GetAssignedDevcieLayout(seqInfo.lstLayout[seqInfo.nSequence]), true);
+                    xScreen.SetLayout(GetAssignedDeviceLayout(seqInfo.lstLayout[seqInfo.nSequence]), true);
 
                     seqInfo.nSequence++;
                 }
@@ -844,7 +844,7 @@ namespace DllLiveViewMan
                             // table are added to the sequence.
                             if(layout != null && IsMyLayout(layout.Uuid))
                             {
-                                seqInfo.lstLayout.Add(GetAssignedDevcieLayout(layout));
+                                seqInfo.lstLayout.Add(GetAssignedDeviceLayout(layout));
                             }
                         }
                     }
@@ -876,7 +876,7 @@ namespace DllLiveViewMan
             return isMyLayout;
         }
 
-        public Layout GetDevcieLayout(Layout orgLayout)
+        public Layout GetDeviceLayout(Layout orgLayout)
         {
             Layout layout = new Layout();
             layout = orgLayout.Copy();

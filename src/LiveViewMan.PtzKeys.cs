@@ -103,7 +103,7 @@ namespace DllLiveViewMan
                 // service cannot take the save request.
                 if (m_nStatus != SERVICE_STATUS.SERVICE_STOP)
                 {
-                    Req_SetLastEnvrioMent();
+                    Req_SetLastEnvironment();
                 }
 
                 Release();
@@ -112,7 +112,7 @@ namespace DllLiveViewMan
             return (int)RES_CODE.RESPONSE_OK;
         }
 
-        public void Req_SetLastEnvrioMent()
+        public void Req_SetLastEnvironment()
         {
             XScreen[] xArr;
             lock (m_lstScreen)
@@ -322,27 +322,27 @@ namespace DllLiveViewMan
             // marshalled with Invoke, which blocks until the form is shown.
             if (InvokeRequired == true)
             {
-                DelePTZAthorityForm dele = new DelePTZAthorityForm(PTZ_AuthorityForm);
+                DelePTZAuthorityForm dele = new DelePTZAuthorityForm(PTZ_AuthorityForm);
                 Invoke(dele, new object[] { MessageNum });
             }
             else
             {
-                OneBtnForm PTZAuthorityMsgFrom = null;
+                OneBtnForm PTZAuthorityMsgForm = null;
                 switch (MessageNum)
                 {
                     // 0 shows the no-authority message and 1 the authority-removed message; any
                     // other value shows nothing.
                     case 0:
-                        PTZAuthorityMsgFrom = new OneBtnForm(Language.GetInstance().GetText("IDS_CMS_WARNING"), MSG_IMAGE_TYPE.INFORMATION, Screen.FromControl(this));
-                        PTZAuthorityMsgFrom.TopMost = true;
-                        PTZAuthorityMsgFrom.MessageText = Language.GetInstance().GetText("IDS_CMS_MSG_PTZ_AUTHORITY"); ;
-                        PTZAuthorityMsgFrom.Show();
+                        PTZAuthorityMsgForm = new OneBtnForm(Language.GetInstance().GetText("IDS_CMS_WARNING"), MSG_IMAGE_TYPE.INFORMATION, Screen.FromControl(this));
+                        PTZAuthorityMsgForm.TopMost = true;
+                        PTZAuthorityMsgForm.MessageText = Language.GetInstance().GetText("IDS_CMS_MSG_PTZ_AUTHORITY"); ;
+                        PTZAuthorityMsgForm.Show();
                         break;
                     case 1://Athority_delete
-                        PTZAuthorityMsgFrom = new OneBtnForm(Language.GetInstance().GetText("IDS_CMS_WARNING"), MSG_IMAGE_TYPE.INFORMATION, Screen.FromControl(this));
-                        PTZAuthorityMsgFrom.TopMost = true;
-                        PTZAuthorityMsgFrom.MessageText = Language.GetInstance().GetText("IDS_CMS_MSG_PTZ_AUTHORITY_REL"); ;
-                        PTZAuthorityMsgFrom.Show();
+                        PTZAuthorityMsgForm = new OneBtnForm(Language.GetInstance().GetText("IDS_CMS_WARNING"), MSG_IMAGE_TYPE.INFORMATION, Screen.FromControl(this));
+                        PTZAuthorityMsgForm.TopMost = true;
+                        PTZAuthorityMsgForm.MessageText = Language.GetInstance().GetText("IDS_CMS_MSG_PTZ_AUTHORITY_REL"); ;
+                        PTZAuthorityMsgForm.Show();
                         break;
                     default:
                         break;
@@ -383,28 +383,28 @@ namespace DllLiveViewMan
                         {
                             // One warning form is reused: a live form is brought to the front, and
                             // a form whose handle is gone is disposed and built again.
-                            if (WaranMsg == null)
+                            if (WarningMsg == null)
                             {
-                                WaranMsg = new OneBtnForm(Language.GetInstance().GetText("IDS_CMS_WARNING"), MSG_IMAGE_TYPE.INFORMATION, null);
-                                WaranMsg.MessageText = Language.GetInstance().GetText("IDS_CMS_OVER_THREE_MEGA_PIXEL_FOR_AVI_BACKUP");
-                                WaranMsg.ParentScreeen = Screen.FromControl(this);
-                                WaranMsg.TopMost = true;
-                                WaranMsg.Show();
+                                WarningMsg = new OneBtnForm(Language.GetInstance().GetText("IDS_CMS_WARNING"), MSG_IMAGE_TYPE.INFORMATION, null);
+                                WarningMsg.MessageText = Language.GetInstance().GetText("IDS_CMS_OVER_THREE_MEGA_PIXEL_FOR_AVI_BACKUP");
+                                WarningMsg.ParentScreeen = Screen.FromControl(this);
+                                WarningMsg.TopMost = true;
+                                WarningMsg.Show();
                             }
-                            else if (WaranMsg.IsHandleCreated == true)
+                            else if (WarningMsg.IsHandleCreated == true)
                             {
-                                WaranMsg.Activate();
-                                WaranMsg.Show();
+                                WarningMsg.Activate();
+                                WarningMsg.Show();
                             }
                             else
                             {
-                                WaranMsg.Dispose();
-                                WaranMsg = null;
-                                WaranMsg = new OneBtnForm(Language.GetInstance().GetText("IDS_CMS_WARNING"), MSG_IMAGE_TYPE.INFORMATION, null);
-                                WaranMsg.MessageText = Language.GetInstance().GetText("IDS_CMS_OVER_THREE_MEGA_PIXEL_FOR_AVI_BACKUP");
-                                WaranMsg.ParentScreeen = Screen.FromControl(this);
-                                WaranMsg.TopMost = true;
-                                WaranMsg.Show();
+                                WarningMsg.Dispose();
+                                WarningMsg = null;
+                                WarningMsg = new OneBtnForm(Language.GetInstance().GetText("IDS_CMS_WARNING"), MSG_IMAGE_TYPE.INFORMATION, null);
+                                WarningMsg.MessageText = Language.GetInstance().GetText("IDS_CMS_OVER_THREE_MEGA_PIXEL_FOR_AVI_BACKUP");
+                                WarningMsg.ParentScreeen = Screen.FromControl(this);
+                                WarningMsg.TopMost = true;
+                                WarningMsg.Show();
                             }
                         }
                         
@@ -620,7 +620,7 @@ namespace DllLiveViewMan
                             {
                                 if (GetAssignedDevice(camUID) != false)
                                 {
-                                MediaOepnByShortCut(camUID);
+                                MediaOpenByShortCut(camUID);
                                 }
 
                                 // Once a shortcut matches a camera the handler returns even when
@@ -854,11 +854,11 @@ namespace DllLiveViewMan
             {
                 if (lstLayoutAssign.List[index].m_parentUuid == LayoutUID)
                 {
-                    BaseConfig ParentLayout = m_DataCenter.GetConfig(lstLayoutAssign.List[index].m_Uuid);   // LayoutGroup의 Uuid도 BaseConfig에서 가지고 있는 Uuid이다.
+                    BaseConfig ChildLayout = m_DataCenter.GetConfig(lstLayoutAssign.List[index].m_Uuid);   // LayoutGroup의 Uuid도 BaseConfig에서 가지고 있는 Uuid이다.
                     // FindLayout과 함께 쓰이기 때문에 Layout이나 LayoutGroup만 Find되도록 조건 추가
-                    if (ParentLayout != null && (ParentLayout.GetType() == typeof(Layout)))
+                    if (ChildLayout != null && (ChildLayout.GetType() == typeof(Layout)))
                     {
-                        FindEventMapLayout(lstLayoutAssign, ((Layout)ParentLayout).Uuid, EvtUID, ref lstEvtLayouts);
+                        FindEventMapLayout(lstLayoutAssign, ((Layout)ChildLayout).Uuid, EvtUID, ref lstEvtLayouts);
                     }
                 }
             }
@@ -881,7 +881,7 @@ namespace DllLiveViewMan
                 BottomFrameBgPanel.SetBounds(FormBody.Location.X, m_HorTopFrame.SplitterDistance + 52, FormBody.Width, BottomFrameBgPanel.Height);
                 base.DrawBottomBackground(m_HorTopFrame.SplitterDistance + m_HorTopFrame.Location.Y - m_HorTopFrame.SplitterWidth + 3, true);
                 m_miniVMMSplitContainer.Size = new Size(m_VerTreeFrame.Panel2.Width, m_VerTreeFrame.Panel2.Height - pic_HorFramedevider.Height);
-                m_BroadCastSpliter.Size = new Size(m_VerTreeFrame.Panel2.Width, m_VerTreeFrame.Panel2.Height - pic_HorFramedevider.Height);
+                m_BroadCastSplitter.Size = new Size(m_VerTreeFrame.Panel2.Width, m_VerTreeFrame.Panel2.Height - pic_HorFramedevider.Height);
             }
         }
     }

@@ -34,11 +34,11 @@ namespace DllLiveViewMan
         /// </summary>
         public Layout GetLastMapLayout(Guid LayoutUid)
         {
-            BaseConfig BaseConfig = m_DataCenter.GetConfig(LayoutUid);
-            if (BaseConfig != null)
+            BaseConfig baseConfig = m_DataCenter.GetConfig(LayoutUid);
+            if (baseConfig != null)
             {
-                if (BaseConfig.GetType() == typeof(Layout))
-                    return (Layout)BaseConfig;
+                if (baseConfig.GetType() == typeof(Layout))
+                    return (Layout)baseConfig;
             }
             return null;
         }
@@ -248,7 +248,7 @@ namespace DllLiveViewMan
 
                     break;
                 case     REQ_TYPE.GET_ENVIRONMENT:
-                    Res_GetLastEnviroMent(ResObj);
+                    Res_GetLastEnvironment(ResObj);
                     break;
                 case     REQ_TYPE.START_RECORDER:       // 비디오 렌더러 오픈
                     m_TreeCtrl.OnResponse(ResObj);
@@ -537,7 +537,7 @@ namespace DllLiveViewMan
 
                     // This finds the first screen already in MAPS or VMS_LAYOUT mode. Only one map
                     // screen is expected, so only the first one found counts.
-                    int MapLayoutTileNo = 0;
+                    int MapScreenIndex = 0;
                     bool HaveMap = false;
 
                     for (int i = 0; i < lstScreen.Length; i++)
@@ -545,7 +545,7 @@ namespace DllLiveViewMan
                         if (lstScreen[i].nScreenMode == SCREEN_MODE.MAPS ||
                             lstScreen[i].nScreenMode == SCREEN_MODE.VMS_LAYOUT)
                         {
-                            MapLayoutTileNo = i;
+                            MapScreenIndex = i;
                             HaveMap = true;
                             break;
                         }
@@ -561,7 +561,7 @@ namespace DllLiveViewMan
                         {
                             if (HaveMap)
                             {
-                                if (i == MapLayoutTileNo)
+                                if (i == MapScreenIndex)
                                 {
                                     lstScreen[i].SetLayout(MonLayout, false);
                                     break;

@@ -69,8 +69,8 @@ namespace DllLiveViewMan
             else if(m_bBroadCastOn)
             {
                 m_xScreen.HoldXScreenDisplay();
-                m_LiveSplitContainer.Size = new Size(m_BroadCastSpliter.Panel2.Width - 3, m_BroadCastSpliter.Panel2.Height);   
-                m_BroadCastSpliter.Panel2.Controls.Add(m_LiveSplitContainer);            
+                m_LiveSplitContainer.Size = new Size(m_BroadCastSplitter.Panel2.Width - 3, m_BroadCastSplitter.Panel2.Height);   
+                m_BroadCastSplitter.Panel2.Controls.Add(m_LiveSplitContainer);            
             }
             else if(m_bPosOn)
             {
@@ -125,7 +125,7 @@ namespace DllLiveViewMan
         /// This puts every secondary monitor that is not already full screen into full screen
         /// without asking. It is used at start-up when the saved settings request full screen.
         /// </summary>
-        public void ExcuteMultiMonFullScreenNoConfirm()
+        public void ExecuteMultiMonFullScreenNoConfirm()
         {
             if (m_frmMonitor.Length > 0)
             {
@@ -143,7 +143,7 @@ namespace DllLiveViewMan
         /// the prompt never appears when all of them already are. Monitors that are already full
         /// screen are left alone.
         /// </summary>
-        public void ExcuteMultiMonFullScreen()
+        public void ExecuteMultiMonFullScreen()
         {
             if (m_frmMonitor.Length > 0)
             {
@@ -180,10 +180,10 @@ namespace DllLiveViewMan
         {
             //풀스크린 모드로 변경할 때는 이 fullscreen이 아래에 있고,
             //원스크린 모드로 변경할 떄는 위에 있어야 화면이 정상적으로 출력됩니다.
-            ExcuteFullScreen();
+            ExecuteFullScreen();
             if (m_frmMonitor != null)
             {
-                ExcuteMultiMonFullScreen();   
+                ExecuteMultiMonFullScreen();   
             }
         }
 
@@ -439,13 +439,13 @@ namespace DllLiveViewMan
         /// <summary>
         /// 현재 선택된 타일 개수에 따라 알맞은 레이아웃을 리턴 해줍니다
         /// </summary>
-        /// <param name="m_nMaxTileNum">타일개수</param>
+        /// <param name="nMaxTileNum">타일개수</param>
         /// <returns>레이아웃 패턴</returns>
-        public LAYOUT_PATTERN SetLayOutPatternByTileNum(int m_nMaxTileNum)
+        public LAYOUT_PATTERN SetLayOutPatternByTileNum(int nMaxTileNum)
         {
             // Only the square counts 1, 4, 9, 16, 25, 36, 49 and 64 map to a layout. Any other
             // count, including zero or a negative number, falls back to 1x1.
-            int m_nTileNum = m_nMaxTileNum;
+            int m_nTileNum = nMaxTileNum;
             switch (m_nTileNum)
             {
                 case 1:
@@ -608,7 +608,7 @@ namespace DllLiveViewMan
         /// <summary>
         /// usergroup에 소속된 device만 보이게 레이아웃을 조정하기
         /// </summary>
-        public Layout GetAssignedDevcieLayout(Layout orgLayout)
+        public Layout GetAssignedDeviceLayout(Layout orgLayout)
         {
             // AssignedDeviceLayout is the same object as orgLayout, not a copy. Reassigning
             // m_lstCamGUID at the end therefore changes the caller's layout.
@@ -661,7 +661,7 @@ namespace DllLiveViewMan
         /// This handles the saved-environment response at start-up. It restores the number of
         /// monitors, each monitor's layout, full screen and auto sequence, in that order.
         /// </summary>
-        private int Res_GetLastEnviroMent(RequestObj ResObj)
+        private int Res_GetLastEnvironment(RequestObj ResObj)
         {
             int nMaximumMonitorCount = 0;
 
@@ -669,7 +669,7 @@ namespace DllLiveViewMan
             // worker-thread call returns at once.
             if (this.InvokeRequired)
             {
-                IManager.DeleOnResponse DelegateOnResponse = new IManager.DeleOnResponse(this.Res_GetLastEnviroMent);
+                IManager.DeleOnResponse DelegateOnResponse = new IManager.DeleOnResponse(this.Res_GetLastEnvironment);
                 this.Invoke(DelegateOnResponse, ResObj);
                 return 0;
             }
@@ -777,31 +777,31 @@ namespace DllLiveViewMan
                                 // load. The previous panorama camera's absolute PTZ is stopped
                                 // before the new one is started, so only one is active at a time.
                                 RequiredZoom = -1f;
-                                bFirstLoadLayut = true;
-                                Layout Parnorama_lt = m_DataCenter.GetConfig(lt.Uuid) as Layout;
-                                if (Parnorama_lt != null)
+                                bFirstLoadLayout = true;
+                                Layout panoramaLayout = m_DataCenter.GetConfig(lt.Uuid) as Layout;
+                                if (panoramaLayout != null)
                                 {
-                                    if (m_xScreen.nScreenID == lt.m_nScreenID && IsMyLayout(Parnorama_lt.Uuid))
+                                    if (m_xScreen.nScreenID == lt.m_nScreenID && IsMyLayout(panoramaLayout.Uuid))
                                     {
-                                        m_xScreen.SetLayout(Parnorama_lt);
+                                        m_xScreen.SetLayout(panoramaLayout);
                                     }
                                     m_PanoramaLayoutMediator.SetPanoramaInfo(lt.Uuid);
-                                    m_PanoramaLayoutMediator.SetCurrentLayout(Parnorama_lt);
-                                    // m_CurrentPanoramaLayoutUID holds a camera GUID, not a layout
-                                    // GUID. An empty value means no panorama camera is running.
-                                    if (m_CurrentPanoramaLayoutUID != System.Guid.Empty)
+                                    m_PanoramaLayoutMediator.SetCurrentLayout(panoramaLayout);
+                                    // An empty m_CurrentPanoramaCamUID means no panorama camera is
+                                    // running.
+                                    if (m_CurrentPanoramaCamUID != System.Guid.Empty)
                                     {
-                                        ReqStartAbsPTZ(m_CurrentPanoramaLayoutUID, false);
+                                        ReqStartAbsPTZ(m_CurrentPanoramaCamUID, false);
                                     }
-                                    m_CurrentPanoramaLayoutUID = Parnorama_lt.m_PanoramaInfo.m_nPanoramaCamGUID;
-                                    ReqStartAbsPTZ(Parnorama_lt.m_PanoramaInfo.m_nPanoramaCamGUID, true);
+                                    m_CurrentPanoramaCamUID = panoramaLayout.m_PanoramaInfo.m_nPanoramaCamGUID;
+                                    ReqStartAbsPTZ(panoramaLayout.m_PanoramaInfo.m_nPanoramaCamGUID, true);
                                 }
 
                             }
                             else
                             {
 
-                                m_xScreen.SetLayout(GetAssignedDevcieLayout(lt));
+                                m_xScreen.SetLayout(GetAssignedDeviceLayout(lt));
                             }
 
                             // The main screen is marked selected after its layout is set, whatever
@@ -829,28 +829,28 @@ namespace DllLiveViewMan
                             else if (lt.m_nScreenMode == SCREEN_MODE.PANORAMA)
                             {
                                 RequiredZoom = -1f;
-                                bFirstLoadLayut = true;
-                                Layout Parnorama_lt = m_DataCenter.GetConfig(lt.Uuid) as Layout;
+                                bFirstLoadLayout = true;
+                                Layout panoramaLayout = m_DataCenter.GetConfig(lt.Uuid) as Layout;
                                 // As on the main screen, a layout missing from the configs is
                                 // skipped, and the restore goes on with the next one.
-                                if (Parnorama_lt == null) continue;
-                                if (m_frmMonitor[j - 1].nScreenID == lt.m_nScreenID && IsMyLayout(Parnorama_lt.Uuid))
+                                if (panoramaLayout == null) continue;
+                                if (m_frmMonitor[j - 1].nScreenID == lt.m_nScreenID && IsMyLayout(panoramaLayout.Uuid))
                                 {
-                                    m_frmMonitor[j - 1].xScreen.SetLayout(Parnorama_lt);
+                                    m_frmMonitor[j - 1].xScreen.SetLayout(panoramaLayout);
                                 }
 
                                 m_frmMonitor[j - 1].SetPanoramaInfo(lt.Uuid);
 
-                                if (m_CurrentPanoramaLayoutUID != System.Guid.Empty)
+                                if (m_CurrentPanoramaCamUID != System.Guid.Empty)
                                 {
-                                    ReqStartAbsPTZ(m_CurrentPanoramaLayoutUID, false);
+                                    ReqStartAbsPTZ(m_CurrentPanoramaCamUID, false);
                                 }
-                                m_CurrentPanoramaLayoutUID = Parnorama_lt.m_PanoramaInfo.m_nPanoramaCamGUID;
-                                ReqStartAbsPTZ(Parnorama_lt.m_PanoramaInfo.m_nPanoramaCamGUID, true);
+                                m_CurrentPanoramaCamUID = panoramaLayout.m_PanoramaInfo.m_nPanoramaCamGUID;
+                                ReqStartAbsPTZ(panoramaLayout.m_PanoramaInfo.m_nPanoramaCamGUID, true);
                             }
                             else
                             {
-                                m_frmMonitor[j - 1].xScreen.SetLayout(GetAssignedDevcieLayout(lt));
+                                m_frmMonitor[j - 1].xScreen.SetLayout(GetAssignedDeviceLayout(lt));
                             }
                        
                         }
@@ -874,12 +874,12 @@ namespace DllLiveViewMan
             // then the secondary monitors without a confirmation prompt.
             if (SI.m_bFullScreen)
             {
-                ExcuteFullScreen();
+                ExecuteFullScreen();
 
                  
                 if (m_frmMonitor != null)
                 {
-                    ExcuteMultiMonFullScreenNoConfirm();
+                    ExecuteMultiMonFullScreenNoConfirm();
                 }
             }
 
@@ -895,8 +895,8 @@ namespace DllLiveViewMan
 
         private void LiveViewMan_ActiveKeyEventHandler(object sender, EventArgs e)
         {
-            if (m_LIveViewerKeyEventHandler != null)
-                m_LIveViewerKeyEventHandler.bActivate = true;
+            if (m_LiveViewerKeyEventHandler != null)
+                m_LiveViewerKeyEventHandler.bActivate = true;
         }
 
 

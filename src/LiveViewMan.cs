@@ -35,7 +35,7 @@ namespace DllLiveViewMan
 
         private Panel m_ContentPanel;
 
-        private SplitContainer m_BroadCastSpliter;
+        private SplitContainer m_BroadCastSplitter;
 
         private Panel SoundControlPanel;
 
@@ -73,7 +73,7 @@ namespace DllLiveViewMan
 
         private ReceiptListControl m_ReceiptListControl;
 
-        private Dictionary<Guid, uint> mediaIdDictionay = new Dictionary<Guid, uint>();
+        private Dictionary<Guid, uint> mediaIdDictionary = new Dictionary<Guid, uint>();
 
         private bool bCreated = false;
 
@@ -113,7 +113,7 @@ namespace DllLiveViewMan
 
         private System.Windows.Forms.Timer m_FormSeqTimer = null;
 
-        private bool m_bSeqeunceOn = false;
+        private bool m_bSequenceOn = false;
 
         private USER_CAP m_UserCap;
 
@@ -153,7 +153,7 @@ namespace DllLiveViewMan
 
         private PanoramaLayoutMediator m_PanoramaLayoutMediator = null;
 
-        public EventLIstLanguage LangStrings = new EventLIstLanguage();
+        public EventListLanguage LangStrings = new EventListLanguage();
 
         private IContainer components = null;
 
@@ -221,15 +221,15 @@ namespace DllLiveViewMan
 
         protected Guid m_SiteID;
 
-        private WinMsgHandler m_LIveViewerKeyEventHandler;
+        private WinMsgHandler m_LiveViewerKeyEventHandler;
 
-        private bool bConfrimMenuItem = false;
+        private bool bConfirmMenuItem = false;
 
         private bool m_bWait = false;
 
         private object waitLocker = new object();
 
-        private Guid m_CurrentPanoramaLayoutUID;
+        private Guid m_CurrentPanoramaCamUID;
 
         private bool m_bRunningSeq = false;
 
@@ -237,19 +237,19 @@ namespace DllLiveViewMan
 
         private OneBtnForm RecordingErrorMsgBox;
 
-        private bool bFirstLoadLayut = true;
+        private bool bFirstLoadLayout = true;
 
-        private bool bNofi = false;
+        private bool bPtzMovePending = false;
 
-        private Rectangle RequriedRect = default(Rectangle);
+        private Rectangle RequiredRect = default(Rectangle);
 
-        private PtzCtrl RequriedPtzCtrl = null;
+        private PtzCtrl RequiredPtzCtrl = null;
 
         private float RequiredZoom = 0f;
 
         private bool m_bGetAbsPtz = true;
 
-        private OneBtnForm WaranMsg = null;
+        private OneBtnForm WarningMsg = null;
 
         private ThumbnailViewForm m_ThumbnailPreviewForm;
 
@@ -258,7 +258,7 @@ namespace DllLiveViewMan
             // The mode containers exist before the designer code, whose resize handlers lay them out.
             m_miniVMMSplitContainer = new SplitContainer();
             m_PosContainer = new SplitContainer();
-            m_BroadCastSpliter = new SplitContainer();
+            m_BroadCastSplitter = new SplitContainer();
 
             InitializeComponent();
 
@@ -284,11 +284,11 @@ namespace DllLiveViewMan
             // 이벤트 리스트: the column widths, row height, font size and thumbnail toggle saved by SaveUIStatus
             for (int i = 0; i < m_DataListView.GetColumnCount(); i++)
             {
-                m_DataListView.Columns[i].Width = GetDataListViewWidth(m_DataListView.GetColumnHeaderTag(i), m_DataListView.GetColumnWidth(i));
+                m_DataListView.Columns[i].Width = GetDataListViewIntValue(m_DataListView.GetColumnHeaderTag(i), m_DataListView.GetColumnWidth(i));
             }
-            m_DataListView.ItemHeight = GetDataListViewWidth("LIVE_LIST_HEIGHT", m_DataListView.ItemHeight);
+            m_DataListView.ItemHeight = GetDataListViewIntValue("LIVE_LIST_HEIGHT", m_DataListView.ItemHeight);
             m_DataListView.FontSize = GetDataListViewFloatValue("LIVE_LIST_FONT_SIZE", m_DataListView.FontSize);
-            ThumbnailListBt.ButtonToggled = GetDataListViewWidth("THUMBNAIL_BUTTONTOGGLED", 0) == 1;
+            ThumbnailListBt.ButtonToggled = GetDataListViewIntValue("THUMBNAIL_BUTTONTOGGLED", 0) == 1;
             m_EventSplitContainer.Panel1Collapsed = !ThumbnailListBt.ButtonToggled;
             m_LogManager = new InsertLog(m_DataListView, RealTimeEvtScrollTree, ThumbnailList);
             SetFederationConfiguration();
@@ -351,9 +351,9 @@ namespace DllLiveViewMan
             SoundControlPanel.Height = 25;
             SoundControlPanel.Controls.AddRange(new Control[] { m_btnStartBroadCast, m_btnStopBroadCast, m_btnMike });
             SoundControlPanel.Paint += new PaintEventHandler(SoundControlPanel_Paint);
-            m_BroadCastSpliter.Panel1.Controls.Add(m_BroadCastCtrl);
-            m_BroadCastSpliter.Panel1.Controls.Add(SoundControlPanel);
-            m_BroadCastSpliter.Panel2.SizeChanged += new EventHandler(m_BroadCastSpliter_SizeChanged);
+            m_BroadCastSplitter.Panel1.Controls.Add(m_BroadCastCtrl);
+            m_BroadCastSplitter.Panel1.Controls.Add(SoundControlPanel);
+            m_BroadCastSplitter.Panel2.SizeChanged += new EventHandler(m_BroadCastSplitter_SizeChanged);
 
             // ePOS: the terminal tree with the receipt list under it
             m_EPosCtrl = new MenuComponent();
@@ -378,10 +378,10 @@ namespace DllLiveViewMan
             m_PanoramaLayoutMediator = new PanoramaLayoutMediator();
 
             // 키보드: PTZ keys and Alt+digits shortcuts reach the form through its message filter
-            m_LIveViewerKeyEventHandler = new WinMsgHandler(this);
-            m_LIveViewerKeyEventHandler.deleFunction_Request = new WinMsgHandler.DeleFunction_Request(LiveViewMan_KeyDown);
-            m_LIveViewerKeyEventHandler.deleSystemKeyEvent = new WinMsgHandler.DeleSystmeKeyEvent(LiveViewMan_SystemKeyEvent);
-            Application.AddMessageFilter(m_LIveViewerKeyEventHandler);
+            m_LiveViewerKeyEventHandler = new WinMsgHandler(this);
+            m_LiveViewerKeyEventHandler.deleFunction_Request = new WinMsgHandler.DeleFunction_Request(LiveViewMan_KeyDown);
+            m_LiveViewerKeyEventHandler.deleSystemKeyEvent = new WinMsgHandler.DeleSystemKeyEvent(LiveViewMan_SystemKeyEvent);
+            Application.AddMessageFilter(m_LiveViewerKeyEventHandler);
 
             InitializeAvailableXScreenID();
             SetDefaultFont();
@@ -391,17 +391,17 @@ namespace DllLiveViewMan
         {
             // The frames follow the body, then the mode containers take their place beside the tree.
             FormBody_SizeChanged(FormBody, e);
-            m_BroadCastSpliter.Size = new Size(m_VerTreeFrame.Panel2.Width, m_VerTreeFrame.Panel2.Height - 34);
-            m_BroadCastSpliter.Location = new Point(3, 34);
-            m_BroadCastSpliter.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-            m_BroadCastSpliter.SplitterDistance = 250;
-            m_BroadCastSpliter.FixedPanel = FixedPanel.Panel1;
+            m_BroadCastSplitter.Size = new Size(m_VerTreeFrame.Panel2.Width, m_VerTreeFrame.Panel2.Height - 34);
+            m_BroadCastSplitter.Location = new Point(3, 34);
+            m_BroadCastSplitter.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            m_BroadCastSplitter.SplitterDistance = 250;
+            m_BroadCastSplitter.FixedPanel = FixedPanel.Panel1;
             m_PosContainer.Size = new Size(m_VerTreeFrame.Panel2.Width - 3, m_VerTreeFrame.Panel2.Height - 34);
             m_PosContainer.Location = new Point(3, 34);
             m_PosContainer.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             m_PosContainer.SplitterDistance = m_PosContainer.Width - 250;
             m_PosContainer.FixedPanel = FixedPanel.Panel2;
-            CreateVMMConatiner();
+            CreateVMMContainer();
 
             base.OnLoad(e);
         }
@@ -438,7 +438,7 @@ namespace DllLiveViewMan
             // The mode containers below LiveMenu fill the right panel, as after a hide toggle.
             m_miniVMMSplitContainer.Size = new Size(m_VerTreeFrame.Panel2.Width, m_VerTreeFrame.Panel2.Height - 38);
             m_PosContainer.Size = new Size(m_VerTreeFrame.Panel2.Width - 3, m_VerTreeFrame.Panel2.Height - 38);
-            m_BroadCastSpliter.Size = new Size(m_VerTreeFrame.Panel2.Width, m_VerTreeFrame.Panel2.Height - 38);
+            m_BroadCastSplitter.Size = new Size(m_VerTreeFrame.Panel2.Width, m_VerTreeFrame.Panel2.Height - 38);
             // The live area fits the right panel below LiveMenu, as when a mode is left.
             if (m_LiveSplitContainer.Parent == m_VerTreeFrame.Panel2)
                 m_LiveSplitContainer.Size = new Size(m_VerTreeFrame.Panel2.Width - 2, m_VerTreeFrame.Panel2.Height - LiveMenu.Height - 3);
@@ -601,7 +601,7 @@ namespace DllLiveViewMan
             }
         }
 
-        private void m_BroadCastSpliter_SizeChanged(object sender, EventArgs e)
+        private void m_BroadCastSplitter_SizeChanged(object sender, EventArgs e)
         {
             // This runs only in broadcast mode and only when FullPanel is not hosting the live
             // split container. The live container is then kept 3 pixels narrower than its panel,
@@ -702,8 +702,8 @@ namespace DllLiveViewMan
                     // The live container is moved back under the tree frame. The size is
                     // recomputed from the current panel, minus the menu height, rather than taken
                     // from the saved width and height. Only the saved location is reused.
-                    m_VerTreeFrame.Panel2.Controls.Remove(m_BroadCastSpliter);
-                    m_BroadCastSpliter.Panel2.Controls.Remove(m_LiveSplitContainer);
+                    m_VerTreeFrame.Panel2.Controls.Remove(m_BroadCastSplitter);
+                    m_BroadCastSplitter.Panel2.Controls.Remove(m_LiveSplitContainer);
                     m_VerTreeFrame.Panel2.Controls.Add(m_LiveSplitContainer);
                     m_LiveSplitContainer.Size = new Size(m_VerTreeFrame.Panel2.Width - 2, m_VerTreeFrame.Panel2.Height - LiveMenu.Height - 3);
                     m_LiveSplitContainer.Location = m_ptOrgxScreenPos;
@@ -722,13 +722,13 @@ namespace DllLiveViewMan
                     // another parent.
                     m_xScreen.HoldXScreenDisplay();
                     m_LiveSplitContainer.Location = new Point(0, 0);
-                    m_LiveSplitContainer.Size = new Size(m_BroadCastSpliter.Panel2.Width - 3, m_BroadCastSpliter.Panel2.Height);
+                    m_LiveSplitContainer.Size = new Size(m_BroadCastSplitter.Panel2.Width - 3, m_BroadCastSplitter.Panel2.Height);
                     // Order matters here. The container is detached, placed in the splitter's
                     // right panel, and then the splitter is added to the frame. A control can have
                     // only one parent at a time.
                     m_VerTreeFrame.Panel2.Controls.Remove(m_LiveSplitContainer);
-                    m_BroadCastSpliter.Panel2.Controls.Add(m_LiveSplitContainer);
-                    m_VerTreeFrame.Panel2.Controls.Add(m_BroadCastSpliter);
+                    m_BroadCastSplitter.Panel2.Controls.Add(m_LiveSplitContainer);
+                    m_VerTreeFrame.Panel2.Controls.Add(m_BroadCastSplitter);
                 }
             }
         }
@@ -787,7 +787,7 @@ namespace DllLiveViewMan
             else if (channel != null && channel.GetType() == typeof(Recorder))
             {
                 Recorder recorder = (Recorder)channel;
-                recorder.NetInfo.GetAddress(ADDRESS_TYPE.AT_PEER, out string addr2, out ushort port2);
+                recorder.NetInfo.GetAddress(ADDRESS_TYPE.AT_PEER, out string addr, out ushort port);
                 if (info != null)
                 {
                     strName = ((!info.m_bViewCamName2) ? $"{recorder.Name}({recorder.PeerAddress})" : $"{recorder.Name2}({recorder.PeerAddress})");
@@ -836,9 +836,9 @@ namespace DllLiveViewMan
             bufMediaReqObj.ParentUuid = epos.ParentUuid;
             bufMediaReqObj.m_nStreamType = STREAM_TYPE.ST_META;
             // The media id is filled in only when an open response recorded one for this POS.
-            if (mediaIdDictionay.ContainsKey(epos.Uuid))
+            if (mediaIdDictionary.ContainsKey(epos.Uuid))
             {
-                bufMediaReqObj.m_nMediaID = mediaIdDictionay[bufMediaReqObj.Uuid];
+                bufMediaReqObj.m_nMediaID = mediaIdDictionary[bufMediaReqObj.Uuid];
             }
             refReq.m_lstData.Add(bufMediaReqObj);
             Request(ref refReq);
@@ -855,7 +855,7 @@ namespace DllLiveViewMan
                         MediaReq mediaReqObj = (MediaReq)item;
                         // The indexer overwrites on a repeated uuid, so a second open replaces the
                         // stored media id instead of throwing.
-                        mediaIdDictionay[mediaReqObj.Uuid] = mediaReqObj.m_nMediaID;
+                        mediaIdDictionary[mediaReqObj.Uuid] = mediaReqObj.m_nMediaID;
                     }
                 }
             }
@@ -875,7 +875,7 @@ namespace DllLiveViewMan
                     {
                         MediaReq mediaReqObj = (MediaReq)item;
                         // Remove on an absent uuid is a no-op.
-                        mediaIdDictionay.Remove(mediaReqObj.Uuid);
+                        mediaIdDictionary.Remove(mediaReqObj.Uuid);
                     }
                 }
             }
@@ -929,13 +929,13 @@ namespace DllLiveViewMan
             {
                 return;
             }
-            XScreen[] array = null;
+            XScreen[] arrScreens = null;
             lock (m_lstScreen)
             {
-                array = m_lstScreen.ToArray();
+                arrScreens = m_lstScreen.ToArray();
             }
             UserGroup _group = CurrentUserGroup;
-            if (_group == null || array.Length == 0)
+            if (_group == null || arrScreens.Length == 0)
             {
                 return;
             }
@@ -949,7 +949,7 @@ namespace DllLiveViewMan
             }
             if (lstTemp.Count > 0)
             {
-                array[0].MediaOpen_FromSelectedTile(ref lstTemp);
+                arrScreens[0].MediaOpen_FromSelectedTile(ref lstTemp);
             }
         }
 
@@ -971,9 +971,9 @@ namespace DllLiveViewMan
                     TimeZoneInfo2 timeZoneInfo = (channel as Recorder).m_TimeZone;
                     if (timeZoneInfo != null)
                     {
-                        TimeZoneInfo timeZoneInfo2 = timeZoneInfo.GetTimeZoneInfo();
-                        double totalSeconds = TimeZoneInfo.Local.BaseUtcOffset.TotalSeconds;
-                        double totalSeconds2 = timeZoneInfo2.BaseUtcOffset.TotalSeconds;
+                        TimeZoneInfo deviceTimeZone = timeZoneInfo.GetTimeZoneInfo();
+                        double localOffsetSeconds = TimeZoneInfo.Local.BaseUtcOffset.TotalSeconds;
+                        double deviceOffsetSeconds = deviceTimeZone.BaseUtcOffset.TotalSeconds;
                         // The stored tick values are applied only when the POS's parent recorder
                         // has a time zone.
                         eventLogTagObj.m_DeviceTick = selectedEventTimeTick;
@@ -1045,7 +1045,7 @@ namespace DllLiveViewMan
                 // A node is opened only if it maps to an Epos, is checked, belongs to a recorder
                 // in this event, and has no media id yet. The last condition keeps an already open
                 // stream from being requested twice.
-                if (!(m_DataCenter.GetChannel(Guid.Parse(node.Name)) is Epos epos) || !node.Checked || !eventPosUuidList.Contains(epos.ParentUuid) || mediaIdDictionay.ContainsKey(epos.Uuid))
+                if (!(m_DataCenter.GetChannel(Guid.Parse(node.Name)) is Epos epos) || !node.Checked || !eventPosUuidList.Contains(epos.ParentUuid) || mediaIdDictionary.ContainsKey(epos.Uuid))
                 {
                     continue;
                 }

@@ -39,8 +39,8 @@ namespace DllLiveViewMan
         private const int VK_NUMPAD9 = 105;
 
 
-        public delegate void DeleSystmeKeyEvent(bool IsDown);
-        public DeleSystmeKeyEvent deleSystemKeyEvent;
+        public delegate void DeleSystemKeyEvent(bool IsDown);
+        public DeleSystemKeyEvent deleSystemKeyEvent;
 
         [System.Runtime.InteropServices.DllImport("User32.dll")]
         public static extern short GetKeyState(int keyCode);

@@ -151,7 +151,7 @@ namespace DllLiveViewMan.Tests
 
         public void Dispose()
         {
-            Application.RemoveMessageFilter(Get<WinMsgHandler>("m_LIveViewerKeyEventHandler"));
+            Application.RemoveMessageFilter(Get<WinMsgHandler>("m_LiveViewerKeyEventHandler"));
             Form.StopService();
             foreach (Form frm in Application.OpenForms.Cast<Form>().ToList())
                 frm.Dispose();

@@ -36,7 +36,7 @@ namespace DllLiveViewMan.Tests
         private static AudioDevicePanel Audio(Live live) => live.Get<MenuComponent>("m_BroadCastCtrl").AudioDevicePanel;
         private static TreeNodeCollection AudioTree(Live live) => Audio(live).AudioBroadCastGroupTree.treeView.Nodes;
         private static TreeView PosTree(Live live) => live.Get<MenuComponent>("m_EPosCtrl").CustomPosTreeview.treeView;
-        private static Dictionary<Guid, uint> MediaIds(Live live) => live.Get<Dictionary<Guid, uint>>("mediaIdDictionay");
+        private static Dictionary<Guid, uint> MediaIds(Live live) => live.Get<Dictionary<Guid, uint>>("mediaIdDictionary");
         private static WinTimer SeqTimer(Live live) => live.Get<WinTimer>("m_FormSeqTimer");
         private static void Escape(Live live) => Live.Call(live.Form, "OnKeyDown", new KeyEventArgs(Keys.Escape));
         private static void BroadcastReset(Live live, int nParam) => live.Input.OnEvent(new EventObj(EVENT_TYPE.UI_NOTIFY_BROADCAST) { m_nParam = nParam });
@@ -86,7 +86,7 @@ namespace DllLiveViewMan.Tests
         {
             foreach ((Func<Live, Control> button, Func<Live, SplitterPanel> panel) in new (Func<Live, Control>, Func<Live, SplitterPanel>)[] {
                 (l => LiveMenu(l).PosBt, l => Split(l, "m_PosContainer").Panel1),
-                (l => ViewMenu(l).BroadCastBt, l => Split(l, "m_BroadCastSpliter").Panel2),
+                (l => ViewMenu(l).BroadCastBt, l => Split(l, "m_BroadCastSplitter").Panel2),
                 (l => ViewMenu(l).VMMBt, l => Split(l, "m_miniVMMSplitContainer").Panel2) })
             {
                 using Live live = new Live();
@@ -110,7 +110,7 @@ namespace DllLiveViewMan.Tests
             WinTimer timer = SeqTimer(live);
             Assert.True(timer.Enabled);
             Assert.True(live.Screen.bSequence);
-            Assert.True(live.Get<bool>("m_bSeqeunceOn"));
+            Assert.True(live.Get<bool>("m_bSequenceOn"));
             Assert.True(LiveMenu(live).SequenceBt.ButtonToggled);
 
             foreach (Guid expected in new[] { SampleSite.Layout1ID, SampleSite.Layout2ID, SampleSite.Layout1ID })
@@ -124,7 +124,7 @@ namespace DllLiveViewMan.Tests
             Live.Click(LiveMenu(live).SequenceBt);
             Assert.Null(SeqTimer(live));
             Assert.False(live.Screen.bSequence);
-            Assert.False(live.Get<bool>("m_bSeqeunceOn"));
+            Assert.False(live.Get<bool>("m_bSequenceOn"));
             Assert.False(LiveMenu(live).SequenceBt.ButtonToggled);
         }
 
@@ -136,7 +136,7 @@ namespace DllLiveViewMan.Tests
             Live.Click(LiveMenu(live).SequenceBt);
             Assert.Contains(Application.OpenForms.OfType<OneBtnForm>(), f => f.MessageText == "IDS_CMS_MAPLAYOUT_WARING_MSG");
             Assert.Null(SeqTimer(live));
-            Assert.False(live.Get<bool>("m_bSeqeunceOn"));
+            Assert.False(live.Get<bool>("m_bSequenceOn"));
             Assert.False(LiveMenu(live).SequenceBt.ButtonToggled);
         }
 
@@ -149,7 +149,7 @@ namespace DllLiveViewMan.Tests
             live.OnEvent(EVENT_TYPE.UPDATE_OBJECT, SUB_EVENT_TYPE.SUB_EVENT_UPDATE_SEQLAYOUT, SampleSite.SysInfo);
             Assert.Null(SeqTimer(live));
             Assert.False(live.Screen.bSequence);
-            Assert.False(live.Get<bool>("m_bSeqeunceOn"));
+            Assert.False(live.Get<bool>("m_bSequenceOn"));
             Assert.False(LiveMenu(live).SequenceBt.ButtonToggled);
         }
 
@@ -237,7 +237,7 @@ namespace DllLiveViewMan.Tests
         {
             using Live live = new Live();
             Live.Click(ViewMenu(live).BroadCastBt);
-            Assert.Same(Split(live, "m_BroadCastSpliter").Panel2, LiveParent(live));
+            Assert.Same(Split(live, "m_BroadCastSplitter").Panel2, LiveParent(live));
 
             CustomButtonEx start = Button(live, "m_btnStartBroadCast"), mike = Button(live, "m_btnMike");
             Live.MouseClick(start);
@@ -257,7 +257,7 @@ namespace DllLiveViewMan.Tests
 
             Live.Click(ViewMenu(live).BroadCastBt);
             Assert.Same(Home(live), LiveParent(live));
-            Assert.Null(Split(live, "m_BroadCastSpliter").Parent);
+            Assert.Null(Split(live, "m_BroadCastSplitter").Parent);
         }
 
         [Fact]
@@ -489,7 +489,7 @@ namespace DllLiveViewMan.Tests
 
             Live.Click(LiveMenu(live).PosBt);
             Assert.False(LiveMenu(live).bPosOn);
-            Assert.Same(Split(live, "m_BroadCastSpliter").Panel2, LiveParent(live));
+            Assert.Same(Split(live, "m_BroadCastSplitter").Panel2, LiveParent(live));
         }
     }
 }

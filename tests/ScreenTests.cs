@@ -135,7 +135,7 @@ namespace DllLiveViewMan.Tests
             using (Live live = new Live())
             {
                 MenuComponent tree = live.Get<MenuComponent>("m_TreeCtrl");
-                WinMsgHandler keys = live.Get<WinMsgHandler>("m_LIveViewerKeyEventHandler");
+                WinMsgHandler keys = live.Get<WinMsgHandler>("m_LiveViewerKeyEventHandler");
                 keys.bActivate = true;
                 Key(keys, WM_KEYDOWN, Keys.Up);
                 Key(keys, WM_KEYDOWN, Keys.Left);
@@ -195,7 +195,7 @@ namespace DllLiveViewMan.Tests
                     screen.MediaClose_AllTiles(false);
                     screen.bSelectedScreen = true;
                 }
-                live.Form.MediaOepnByShortCut(SampleSite.CameraID[0]);
+                live.Form.MediaOpenByShortCut(SampleSite.CameraID[0]);
                 Assert.Equal(new uint[] { 1, 2 }, lstReq.Select(r => r.m_nScreenID));
                 Assert.Single(monitor.xScreen.GetLayout().m_lstCamGUID, uid => uid == SampleSite.CameraID[0]);
             }
@@ -321,7 +321,7 @@ namespace DllLiveViewMan.Tests
                 live.Screen.SetLayout((Layout)DataCenter.GetInstance().GetConfig(SampleSite.Layout1ID));
                 live.OnEvent(EVENT_TYPE.MONITOR_PTZ_CONTROL, SUB_EVENT_TYPE.NONE, new PtzCtrl { m_fPan = 40, m_fTilt = 20, m_fZoom = 2 });
                 Assert.Equal(PTZ_ACTION.INACTIVATE_ABS, LastPtz(live).m_nAction);
-                Assert.Equal(Guid.Empty, live.Get<Guid>("m_CurrentPanoramaLayoutUID"));
+                Assert.Equal(Guid.Empty, live.Get<Guid>("m_CurrentPanoramaCamUID"));
             }
         }
 
@@ -384,7 +384,7 @@ namespace DllLiveViewMan.Tests
                 live.Call("OnSelectedTile", live.Screen, args);
                 Assert.False(liveMenu.RecBt.ButtonToggled);
                 Assert.False(args.Status.m_bRecordStopNotify);
-                Assert.Equal(bWarn, live.Get<CommonMessageForms.OneBtnForm>("WaranMsg") != null);
+                Assert.Equal(bWarn, live.Get<CommonMessageForms.OneBtnForm>("WarningMsg") != null);
             }
         }
 
@@ -418,7 +418,7 @@ namespace DllLiveViewMan.Tests
         {
             using (Live live = new Live())
             {
-                WinMsgHandler keys = live.Get<WinMsgHandler>("m_LIveViewerKeyEventHandler");
+                WinMsgHandler keys = live.Get<WinMsgHandler>("m_LiveViewerKeyEventHandler");
                 MenuComponent tree = live.Get<MenuComponent>("m_TreeCtrl");
                 live.Call("WndProc", Message.Create(live.Form.Handle, 0x06, (IntPtr)1, IntPtr.Zero));
                 Assert.True(Live.Get<bool>(keys, "m_bActivate"));

@@ -184,7 +184,7 @@ namespace DllLiveViewMan.Tests
             using (Live live = new Live(setup: () => { SampleSite.SysInfo.m_bFullScreen = true; SampleSite.SysInfo.m_bAtuoSequence = true; }))
             {
                 Assert.True(Live.Pump(() => live.Form.bFullScreen));
-                Assert.True(live.Get<bool>("m_bSeqeunceOn"));
+                Assert.True(live.Get<bool>("m_bSequenceOn"));
                 Assert.True(live.Screen.bSequence);
             }
         }
