@@ -36,7 +36,7 @@ namespace DllLiveViewMan {
                 // Each case chooses one route. In mini VMM mode the command goes to m_MiniVMM for
                 // non-simple or for matrix and AVM controller models. Otherwise it goes to the
                 // tree or to the selected XScreen.
-                switch ((CONTROLLER_COMMAND)Ctrl.m_nCommand) { 
+                switch (Ctrl.m_nCommand) { 
 
                     case CONTROLLER_COMMAND.CONTROLLER_COMMAND_LAYOUT_SEQ_MODE:
                     case CONTROLLER_COMMAND.CONTROLLER_COMMAND_UNUSED_COMMAND1:
@@ -275,7 +275,7 @@ namespace DllLiveViewMan {
                 // Commands are dropped while the tree has no window handle yet, because its
                 // controls cannot be updated before that.
                 if (m_TreeCtrl.IsHandleCreated) {
-                    switch ((CONTROLLER_COMMAND)ctrl.m_nCommand) { 
+                    switch (ctrl.m_nCommand) { 
                         case CONTROLLER_COMMAND.CONTROLLER_COMMAND_MODE:
                             m_TreeCtrl.Set_LayoutControlMode(ctrl.m_nMode);
                             break;
@@ -310,7 +310,7 @@ namespace DllLiveViewMan {
 
             if (selectedXScreen == null)
                 return;
-            switch ((CONTROLLER_COMMAND)ctrl.m_nCommand) { 
+            switch (ctrl.m_nCommand) { 
                 case CONTROLLER_COMMAND.CONTROLLER_COMMAND_MONITOR_SELECTION://모니터 선택
                     if (ctrl.m_nSubCommand == CONTROLLER_SUBCOMMAND.CONTROLLER_SUBCOMMAND_UP) {
                         if (screens == null)
@@ -423,7 +423,7 @@ namespace DllLiveViewMan {
         }
 
         public void Evt_ControlMouse(ControllerCtrl ctrl) {
-            switch ((CONTROLLER_COMMAND)ctrl.m_nCommand) { 
+            switch (ctrl.m_nCommand) { 
                 case CONTROLLER_COMMAND.CONTROLLER_COMMAND_JOYSTIC_X:
                     {
                         // The X axis moves the system cursor by the controller's delta in pixels,

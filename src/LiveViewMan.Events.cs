@@ -389,7 +389,7 @@ namespace DllLiveViewMan
 
             PTZInfo ptzinfo = m_PanoramaLayoutMediator.GetPTZInfoByRect(r);
 
-            CommonLib.Channels.Layout Currentlayout = this.xScreen.GetLayout() as CommonLib.Channels.Layout;
+            CommonLib.Channels.Layout Currentlayout = this.xScreen.GetLayout();
             CommonLib.Channels.Layout layout = m_DataCenter.GetConfig(Currentlayout.Uuid) as CommonLib.Channels.Layout;
 
             if (layout == null)
@@ -505,7 +505,7 @@ namespace DllLiveViewMan
                         {                          
                             if (Math.Round(RequiredZoom, 1) == -1.0f)
                             {      
-                                CommonLib.Channels.Layout Currentlayout = this.xScreen.GetLayout() as CommonLib.Channels.Layout;
+                                CommonLib.Channels.Layout Currentlayout = this.xScreen.GetLayout();
                                 CommonLib.Channels.Layout layout = m_DataCenter.GetConfig(Currentlayout.Uuid) as CommonLib.Channels.Layout;
 
                                 if (layout == null)

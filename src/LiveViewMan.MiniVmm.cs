@@ -68,7 +68,7 @@ namespace DllLiveViewMan
                 {
                     return ;
                 }
-                this.DoDragDrop(Config as Layout, DragDropEffects.Copy);
+                this.DoDragDrop(Config, DragDropEffects.Copy);
             }
 
             return;

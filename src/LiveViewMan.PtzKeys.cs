@@ -534,7 +534,7 @@ namespace DllLiveViewMan
 
             if (findCam != null)
             {
-                result = ((Camera)findCam).Uuid;
+                result = findCam.Uuid;
             }
 
 
@@ -812,7 +812,7 @@ namespace DllLiveViewMan
                     // FindLayout과 함께 쓰이기 때문에 Layout이나 LayoutGroup만 Find되도록 조건 추가
                     if (ParentLayout != null && (ParentLayout.GetType() == typeof(Layout)))
                     {
-                        return FindTopParentUID(lstLayoutAssign, ((Layout)ParentLayout).Uuid);
+                        return FindTopParentUID(lstLayoutAssign, ParentLayout.Uuid);
                     }
                     return LayoutUID;
                 }
@@ -858,7 +858,7 @@ namespace DllLiveViewMan
                     // FindLayout과 함께 쓰이기 때문에 Layout이나 LayoutGroup만 Find되도록 조건 추가
                     if (ChildLayout != null && (ChildLayout.GetType() == typeof(Layout)))
                     {
-                        FindEventMapLayout(lstLayoutAssign, ((Layout)ChildLayout).Uuid, EvtUID, ref lstEvtLayouts);
+                        FindEventMapLayout(lstLayoutAssign, ChildLayout.Uuid, EvtUID, ref lstEvtLayouts);
                     }
                 }
             }

@@ -50,7 +50,7 @@ namespace DllLiveViewMan
         /// </summary>
         private void Res_GetObject(RequestObj ResObj)
         {
-            if ((SUB_REQ_TYPE)ResObj.m_nSubCommand == SUB_REQ_TYPE.ALL_DATA)
+            if (ResObj.m_nSubCommand == SUB_REQ_TYPE.ALL_DATA)
             {
                 SetComponentLanguage();
                 LiveMenu.SetlstScreen(m_lstScreen);
@@ -123,7 +123,7 @@ namespace DllLiveViewMan
             if (ResObj.m_lstData == null || ResObj.m_lstData.Count == 0)
                 return 0;
 
-            if ((SUB_REQ_TYPE)ResObj.m_nSubCommand == SUB_REQ_TYPE.RDO_LIVEPTZ)
+            if (ResObj.m_nSubCommand == SUB_REQ_TYPE.RDO_LIVEPTZ)
             {
                 if(((PtzAuthority)ResObj.m_lstData[0]).m_resCode == RES_CODE.SUCESS)
                 {
