@@ -63,7 +63,7 @@ namespace DllLiveViewMan {
                             if (stUID == Guid.Empty)
                                 return;
 
-                            Layout layout = m_DataCenter.GetConfig(stUID) as Layout; ;
+                            Layout layout = m_DataCenter.GetConfig(stUID) as Layout;
                             if (layout == null)
                                 return;
                             m_MiniVMM.SetLayoutBySystemKeyboard(layout);
@@ -536,8 +536,7 @@ namespace DllLiveViewMan {
                 // the main screen and on each open multi-monitor screen. Other known cameras are
                 // only traced, and unknown IDs are skipped.
                 for (int i = 0; i < EvtActInfo.m_MetaInfo.m_lstImmvPresetInfo.Count; i++) {
-                    BaseUnit unit = m_DataCenter.GetChannel(EvtActInfo.m_MetaInfo.m_lstImmvPresetInfo[i].m_nCamGUID);
-                    Camera cam = unit as Camera;
+                    Camera cam = m_DataCenter.GetChannel(EvtActInfo.m_MetaInfo.m_lstImmvPresetInfo[i].m_nCamGUID) as Camera;
 
                     if (cam != null && cam.ChannelSubType == CHANNEL_SUB_TYPE.CHANNEL_SUB_TYPE_HYBIRD) {
                         stCameraUID = EvtActInfo.m_MetaInfo.m_lstImmvPresetInfo[i].m_nCamGUID;
@@ -646,8 +645,7 @@ namespace DllLiveViewMan {
                 logTagObj.m_strKeyword = m_DataCenter.SysInfo.m_dicConfirmTypeItem[(uint)iKeyword]; 
             }
 
-            bool bUpdate = m_DataListView.Update(logTagObj);
-            if(bUpdate) {
+            if(m_DataListView.Update(logTagObj)) {
                 // Counts and tree text are updated only on the first confirmation of a log, so
                 // repeat confirmations do not count twice.
                 if (logTagObj.nConfirmCount == 1) {
@@ -731,9 +729,7 @@ namespace DllLiveViewMan {
         }
 
         private int RequestEx(ref RequestObj ReqObj, MAN_TYPE nDestManType) {
-            IManager.IManInput Input = null;
-
-            Input = GetInput(nDestManType);
+            IManager.IManInput Input = GetInput(nDestManType);
             if (Input == null)
                 return (int)ERROR.MOST_ERROR_ERROR;
 

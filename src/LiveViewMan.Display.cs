@@ -345,8 +345,7 @@ namespace DllLiveViewMan
 
 
             //현재 모니터의 Rectangle
-            Screen areaMonitor = Screen.FromControl(this);
-            tmplog.MonitorRect = areaMonitor.Bounds;
+            tmplog.MonitorRect = Screen.FromControl(this).Bounds;
 
             tmplog.m_nUID = log.Uuid;
             tmplog.m_nDevUID = log.m_DeviceUuid;

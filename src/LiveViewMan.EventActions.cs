@@ -122,8 +122,7 @@ namespace DllLiveViewMan
                 }
                 // The main screen is updated last so it sees the monitor flags already set in the
                 // loop above.
-                FormMultipleMonitor.SequenceInfo UpdateSequence = GetMonitorLayout(1);
-                UpdateSeqTag(UpdateSequence);
+                UpdateSeqTag(GetMonitorLayout(1));
             }
             return 0;
         }
@@ -192,11 +191,10 @@ namespace DllLiveViewMan
             if (EvtObj.m_lstData != null && EvtObj.m_lstData.Count > 0 && EvtObj.m_lstData[0].GetType() == typeof(SiteTableInfo))
             {
                 SiteTableInfo siteTableInfo = (SiteTableInfo)EvtObj.m_lstData[0];
-                SiteTableInfo.OPERATION nOperation = siteTableInfo.Operation;
 
                 // Only a DELETE operation closes video. Other site table changes leave the screens
                 // as they are.
-                if (nOperation != SiteTableInfo.OPERATION.DELETE)
+                if (siteTableInfo.Operation != SiteTableInfo.OPERATION.DELETE)
                     return;
 
                 // 뷰어 쪽 체크
@@ -264,8 +262,7 @@ namespace DllLiveViewMan
 
                 // The main screen uses layout 1 and is refreshed after all monitors, for the same
                 // reason as in Evt_UpdateObject.
-                FormMultipleMonitor.SequenceInfo UpdateSequence = GetMonitorLayout(1);
-                UpdateSeqTag(UpdateSequence);
+                UpdateSeqTag(GetMonitorLayout(1));
             }
         }
 

@@ -241,8 +241,7 @@ namespace DllLiveViewMan
         public void VMController_MonitorCellClicked(object sender, System.EventArgs e)
         {
             Guid camGuid = (Guid)sender;
-            object obj = m_DataCenter.GetChannel(camGuid);
-            Camera cam = obj as Camera;
+            Camera cam = m_DataCenter.GetChannel(camGuid) as Camera;
             TileStatus tStatus = new TileStatus();
             if (cam != null)
             {

@@ -369,8 +369,7 @@ namespace DllLiveViewMan
         {
             if (this.m_DataCenter != null)
             {
-                bool bFederation = this.m_DataCenter.IsFederated();
-                this.m_DataListView.SetFederationConfiguration(bFederation);
+                this.m_DataListView.SetFederationConfiguration(this.m_DataCenter.IsFederated());
             }
         }
 
@@ -585,8 +584,7 @@ namespace DllLiveViewMan
                 return;
 
             // The bounds of this form's monitor are passed so the player opens on the same screen.
-            System.Windows.Forms.Screen sc = System.Windows.Forms.Screen.FromControl(this);
-            evtTag.MonitorRect = sc.Bounds;
+            evtTag.MonitorRect = System.Windows.Forms.Screen.FromControl(this).Bounds;
             RequestObj req = new RequestObj();
             req.m_lstData.Add(evtTag);
             req.m_nCommand = REQ_TYPE.PLAY_EVENT_MESSAGE;
@@ -610,8 +608,7 @@ namespace DllLiveViewMan
                 return;
             }
 
-            System.Windows.Forms.Screen sc = System.Windows.Forms.Screen.FromControl(this);
-            evtTag.MonitorRect = sc.Bounds;
+            evtTag.MonitorRect = System.Windows.Forms.Screen.FromControl(this).Bounds;
             RequestObj req = new RequestObj();
             req.m_nCommand = REQ_TYPE.INSTANT_EVETN_VIEW_EX;
             req.m_nNodeUuid = evtTag.m_nUID;
@@ -878,8 +875,7 @@ namespace DllLiveViewMan
 
         public Layout GetDeviceLayout(Layout orgLayout)
         {
-            Layout layout = new Layout();
-            layout = orgLayout.Copy();
+            Layout layout = orgLayout.Copy();
             int j = 0;
 
             /* 시퀀스에 등록된 2x25 이상의 layout을 표시를 하지 못하는 문제 수정.

@@ -153,8 +153,7 @@ namespace DllLiveViewMan
                     continue;
                 }
 
-                Layout layout = xScreen.GetLayout();
-                reqAlloc.m_lstData.Add(layout);
+                reqAlloc.m_lstData.Add(xScreen.GetLayout());
                 xScreen.bParentFormClosing = true;
                 if (xScreen.nScreenID == 1)
                 {
@@ -335,13 +334,13 @@ namespace DllLiveViewMan
                     case 0:
                         PTZAuthorityMsgForm = new OneBtnForm(Language.GetInstance().GetText("IDS_CMS_WARNING"), MSG_IMAGE_TYPE.INFORMATION, Screen.FromControl(this));
                         PTZAuthorityMsgForm.TopMost = true;
-                        PTZAuthorityMsgForm.MessageText = Language.GetInstance().GetText("IDS_CMS_MSG_PTZ_AUTHORITY"); ;
+                        PTZAuthorityMsgForm.MessageText = Language.GetInstance().GetText("IDS_CMS_MSG_PTZ_AUTHORITY");
                         PTZAuthorityMsgForm.Show();
                         break;
                     case 1://Athority_delete
                         PTZAuthorityMsgForm = new OneBtnForm(Language.GetInstance().GetText("IDS_CMS_WARNING"), MSG_IMAGE_TYPE.INFORMATION, Screen.FromControl(this));
                         PTZAuthorityMsgForm.TopMost = true;
-                        PTZAuthorityMsgForm.MessageText = Language.GetInstance().GetText("IDS_CMS_MSG_PTZ_AUTHORITY_REL"); ;
+                        PTZAuthorityMsgForm.MessageText = Language.GetInstance().GetText("IDS_CMS_MSG_PTZ_AUTHORITY_REL");
                         PTZAuthorityMsgForm.Show();
                         break;
                     default:
@@ -351,9 +350,7 @@ namespace DllLiveViewMan
         }
         private UInt32 Get_CameraLevelFromUID(UInt32 UID)
         {
-            UInt32 nLevel = 0; 
-            
-            return nLevel;
+            return 0;
         }
 
         private void OnSelectedTile(Object sender, TileEventArgs args)
@@ -866,9 +863,7 @@ namespace DllLiveViewMan
 
         private USER_CAP GetUserCap(Guid nUID)
         {
-            USER_CAP pUserCap = m_DataCenter.FindParentUserPermission(nUID);
-            
-            return pUserCap;
+            return m_DataCenter.FindParentUserPermission(nUID);
         }
 
         private void m_HorTopFrame_SplitterMoved(object sender, SplitterEventArgs e)

@@ -445,8 +445,7 @@ namespace DllLiveViewMan
         {
             // Only the square counts 1, 4, 9, 16, 25, 36, 49 and 64 map to a layout. Any other
             // count, including zero or a negative number, falls back to 1x1.
-            int m_nTileNum = nMaxTileNum;
-            switch (m_nTileNum)
+            switch (nMaxTileNum)
             {
                 case 1:
                     return LAYOUT_PATTERN.LAYOUT_1_1;
@@ -588,8 +587,7 @@ namespace DllLiveViewMan
             // This assumes GetSiteTable returns a table for the first site. A null table makes
             // st.List throw.
             SiteTable st = m_DataCenter.GetSiteTable(lstSite[0].Uuid);
-            List<SiteTable.ChannelNode> chNodeList = st.List;
-            List<SiteTable.ChannelNode> chNodeFind = chNodeList.FindAll(delegate(SiteTable.ChannelNode ch)
+            List<SiteTable.ChannelNode> chNodeFind = st.List.FindAll(delegate(SiteTable.ChannelNode ch)
             {
                 return ch.m_Uuid == uid;
 
@@ -612,8 +610,7 @@ namespace DllLiveViewMan
         {
             // AssignedDeviceLayout is the same object as orgLayout, not a copy. Reassigning
             // m_lstCamGUID at the end therefore changes the caller's layout.
-            Layout AssignedDeviceLayout = new Layout();
-            AssignedDeviceLayout = orgLayout;
+            Layout AssignedDeviceLayout = orgLayout;
             List<Guid> lstCam = new List<Guid>();
             UserGroup myGroup = null;
             // myGroup is always null at this point, so the method returns the input layout
@@ -638,8 +635,7 @@ namespace DllLiveViewMan
                 {
                     if (AssignedDeviceLayout.m_lstCamGUID[i] != System.Guid.Empty)
                     {
-                        BaseUnit baseUnit = m_DataCenter.GetChannel(AssignedDeviceLayout.m_lstCamGUID[i]);
-                        Camera cam = baseUnit as Camera;
+                        Camera cam = m_DataCenter.GetChannel(AssignedDeviceLayout.m_lstCamGUID[i]) as Camera;
                         if (userGroupLayout.m_lstCamGUID.Contains(cam.Uuid))
                         {
                             lstCam.Add(cam.Uuid);

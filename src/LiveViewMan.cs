@@ -997,17 +997,16 @@ namespace DllLiveViewMan
             BaseUnit channel = m_DataCenter.GetChannel(uid);
             if (channel != null)
             {
-                BaseUnit obj = channel;
                 Recorder recorder = null;
                 // A recorder is returned as is. Any other channel resolves to its parent's
                 // recorder.
-                if (obj.ChannelType == CHANNEL_TYPE.CT_RECORDER)
+                if (channel.ChannelType == CHANNEL_TYPE.CT_RECORDER)
                 {
-                    recorder = (Recorder)obj;
+                    recorder = (Recorder)channel;
                 }
                 else
                 {
-                    recorder = (m_DataCenter.GetChannel(obj.ParentUuid) as Recorder);
+                    recorder = (m_DataCenter.GetChannel(channel.ParentUuid) as Recorder);
                 }
                 // This uses an exact type match, so subclasses of Recorder yield null, as do
                 // channels with no recorder parent.
@@ -1055,7 +1054,7 @@ namespace DllLiveViewMan
 
         private void RequestCloseCheckedPosMetadata()
         {
-            if (m_EPosCtrl.CustomPosTreeview.treeView.Nodes.Count <= 0 || m_EPosCtrl.CustomPosTreeview.treeView.Nodes.Count <= 0 || m_EPosCtrl.CustomPosTreeview.treeView.Nodes[0].Nodes.Count <= 0)
+            if (m_EPosCtrl.CustomPosTreeview.treeView.Nodes.Count <= 0 || m_EPosCtrl.CustomPosTreeview.treeView.Nodes[0].Nodes.Count <= 0)
             {
                 return;
             }

@@ -344,10 +344,7 @@ namespace DllLiveViewMan
 
             // Media is passed on directly on the calling thread, with no marshalling to the UI
             // thread.
-            int ErrCode = m_BaseMan.OnMedia(MedObj);
-
-
-            return ErrCode;
+            return m_BaseMan.OnMedia(MedObj);
         }
 
 
