@@ -129,7 +129,7 @@ namespace DllLiveViewMan {
                             TileStatus camStatus = new TileStatus();
 
                             Camera cam = m_DataCenter.GetChannel(MediaOpenCamUUID) as Camera;
-                            if (cam != null && ((long)cam.Status & 1L) > 0) {
+                            if (cam != null && (cam.Status & (ulong)ENTITY_STATUS.STATUS_CONNECTED) > 0) {
                                 camStatus.m_CamUuid = MediaOpenCamUUID;
                                 camStatus.m_bFishEyeDewarpOn = false;
                                 camStatus.m_nStreamType = STREAM_TYPE.STREAM_TYPE_MEDIA;
@@ -287,7 +287,7 @@ namespace DllLiveViewMan {
             } catch (Exception ex) {
                 // Exceptions are only logged, so a faulty tree update never reaches the controller
                 // event source.
-                LogManager.OutputDebugString(1, this , String.Format("[EXCEPTION]  LiveViewForm.NotifyToTree : {0} ", ex.Message),SUB_LOG_TYPE.EXCEPTION);
+                LogManager.OutputDebugString(LOG_TYPE.LOG_ERROR, this , String.Format("[EXCEPTION]  LiveViewForm.NotifyToTree : {0} ", ex.Message),SUB_LOG_TYPE.EXCEPTION);
 
             }
         }

@@ -684,11 +684,11 @@ namespace DllLiveViewMan
             /*PGM-54(전체화면중 자동 Display On/Off  변경 불가)대응 */
             m_xScreen.HoldXScreenDisplay();
             FullPanel.Controls.Add(m_LiveSplitContainer);
-            // Flag 64 is SWP_SHOWWINDOW. The form covers the whole monitor Bounds, taskbar
-            // included, unlike Show, which uses WorkingArea.
+            // The form covers the whole monitor Bounds, taskbar included, unlike Show, which
+            // uses WorkingArea.
             Win32API.SetWindowPos(this.Handle, Win32API.HWND_TOP,
                 Screen.AllScreens[index].Bounds.X, Screen.AllScreens[index].Bounds.Y,
-                Screen.AllScreens[index].Bounds.Width, Screen.AllScreens[index].Bounds.Height, 64);
+                Screen.AllScreens[index].Bounds.Width, Screen.AllScreens[index].Bounds.Height, Win32API.SWP_SHOWWINDOW);
 
 
             FullPanel.Show();

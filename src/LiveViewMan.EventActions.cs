@@ -122,7 +122,7 @@ namespace DllLiveViewMan
                 }
                 // The main screen is updated last so it sees the monitor flags already set in the
                 // loop above.
-                UpdateSeqTag(GetMonitorLayout(1));
+                UpdateSeqTag(GetMonitorLayout((int)MonitorListIndex.MAIN_SCREEN_MONITOR));
             }
             return 0;
         }
@@ -262,7 +262,7 @@ namespace DllLiveViewMan
 
                 // The main screen uses layout 1 and is refreshed after all monitors, for the same
                 // reason as in Evt_UpdateObject.
-                UpdateSeqTag(GetMonitorLayout(1));
+                UpdateSeqTag(GetMonitorLayout((int)MonitorListIndex.MAIN_SCREEN_MONITOR));
             }
         }
 

@@ -191,7 +191,7 @@ namespace DllLiveViewMan
                 return;
 
             // changeByResponse marks a check change made by the response handling. For that one
-            // change the request path is skipped, and line 200 resets the flag after each event.
+            // change the request path is skipped, and the last line resets the flag after each event.
             if (!changeByResponse && unit.GetType() == typeof(Epos))
             {
                 Epos epos = m_DataCenter.GetChannel(Guid.Parse(e.Node.Name)) as Epos;
@@ -807,12 +807,12 @@ namespace DllLiveViewMan
                     // warning is logged.
                     m_FormSeqTimer.Interval = seqInfo.nSequenceDuration * 1000;
                     m_FormSeqTimer.Enabled = true;
-                    LogLib.LogManager.OutputDebugString(1, this, "[WARN] m_FormSeqTimer_Tick 시간 초과", LogLib.SUB_LOG_TYPE.VERBS);
+                    LogLib.LogManager.OutputDebugString(LogLib.LOG_TYPE.LOG_ERROR, this, "[WARN] m_FormSeqTimer_Tick 시간 초과", LogLib.SUB_LOG_TYPE.VERBS);
                 }
             }
             catch (Exception ex)
             {
-                LogLib.LogManager.OutputDebugString(1, this, string.Format("[EXCEPTION] Sequence m_FormSeqTimer_Tick : {0}", ex.Message), LogLib.SUB_LOG_TYPE.ERROR);
+                LogLib.LogManager.OutputDebugString(LogLib.LOG_TYPE.LOG_ERROR, this, string.Format("[EXCEPTION] Sequence m_FormSeqTimer_Tick : {0}", ex.Message), LogLib.SUB_LOG_TYPE.ERROR);
             }
         }
 

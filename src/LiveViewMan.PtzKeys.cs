@@ -592,13 +592,13 @@ namespace DllLiveViewMan
                     {
                     // Virtual-key codes 48..57 are the top-row digits '0'..'9'; subtracting 48
                     // gives the digit, e.g. key 51 appends "3".
-                    if (keyValue >= 48 && keyValue <= 57)//ABOVE NUMBER PAD
+                    if (keyValue >= (int)Keys.D0 && keyValue <= (int)Keys.D9)//ABOVE NUMBER PAD
                         {
-                            sb.Append(keyValue - 48);
+                            sb.Append(keyValue - (int)Keys.D0);
                         }
-                    else if (keyValue >= 96 && keyValue <= 105)//NUMBER PAD.
+                    else if (keyValue >= (int)Keys.NumPad0 && keyValue <= (int)Keys.NumPad9)//NUMBER PAD.
                     {
-                        sb.Append(keyValue - 96);
+                        sb.Append(keyValue - (int)Keys.NumPad0);
                     }
                     else
                     {

@@ -267,7 +267,7 @@ namespace DllLiveViewMan
                     // Digits are collected on key-up and only while Alt is held: 48-57 from the
                     // top row, 96-105 from the numpad. The early return skips the Enter and Alt
                     // handling below.
-                    if ((nKey >= 48 && nKey <= 57) || (nKey >= VK_NUMPAD0 && nKey <= VK_NUMPAD9))
+                    if ((nKey >= (int)Keys.D0 && nKey <= (int)Keys.D9) || (nKey >= VK_NUMPAD0 && nKey <= VK_NUMPAD9))
                     {
                         if (m_bAltKeyPressed == true)
                         {
