@@ -15,7 +15,7 @@ using static LiveViewExample.SampleSite;
 
 namespace DllLiveViewMan.Tests
 {
-    /// <summary>Jobs 6-9, 25, 26, 28: live event list, list actions, confirmations, device events to screens, removed devices, linked maps, alarm-in clicks.</summary>
+    /// <summary>Live event list, list actions, confirmations, device events to screens, removed devices, linked maps, alarm-in clicks.</summary>
     public class EventTests
     {
         private const EVENT_TYPE SENSOR_IN = EVENT_TYPE.EVENT_DETECT_SENSOR_IN, DETECT = EVENT_TYPE.EVENT_DETECT_COMMAND;
@@ -58,7 +58,7 @@ namespace DllLiveViewMan.Tests
             return live.Screen.m_lstEvent.ToList();
         }
 
-        // Job 6: the live event list.
+        // The live event list.
 
         [Theory]
         [InlineData(DETECT, USER_CAP.VIEWER, 1, 1)]
@@ -156,7 +156,7 @@ namespace DllLiveViewMan.Tests
             }
         }
 
-        // Job 7: event list actions.
+        // Event list actions.
 
         [Theory]
         [InlineData(true, SENSOR_IN, true, true)]
@@ -236,7 +236,7 @@ namespace DllLiveViewMan.Tests
             }
         }
 
-        // Job 8: confirmation status on the row.
+        // Confirmation status on the row.
 
         private static void Confirm(Live live, string strKeyword, CONFIRM_STATUS nStatus = CONFIRM_STATUS.CONFIRM_STATUS_WAIT) =>
             live.OnEvent(EVENT_TYPE.UI_NOTIFY_EVENT, SUB_EVENT_TYPE.DEVICE_PTZ_AUTHORIZE_APPLY, NewLog(CameraID[0], SENSOR_IN, nStatus, strKeyword: strKeyword));
@@ -260,7 +260,7 @@ namespace DllLiveViewMan.Tests
             }
         }
 
-        // Job 9: device events to screens.
+        // Device events to screens.
 
         [Fact]
         public void ACameraLogEventReachesEveryScreenAsAnEventForThatCamera()
@@ -341,7 +341,7 @@ namespace DllLiveViewMan.Tests
             }
         }
 
-        // Job 25: an assigned device removed.
+        // An assigned device removed.
 
         [Theory]
         [InlineData(SiteTableInfo.OPERATION.DELETE)]
@@ -359,7 +359,7 @@ namespace DllLiveViewMan.Tests
             }
         }
 
-        // Job 26: linked maps.
+        // Linked maps.
 
         [Fact]
         public void AMapOrderGoesToTheTreeAndTheEventMapsAreTheSplitLayoutsMappingTheEvent()
@@ -381,7 +381,7 @@ namespace DllLiveViewMan.Tests
             }
         }
 
-        // Job 28: alarm-in click.
+        // Alarm-in click.
 
         [Fact]
         public void AnAlarmInClickSendsTheLogAndAnInstantPlayerClickSendsItInTheRecordersTimeZone()

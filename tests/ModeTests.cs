@@ -21,7 +21,7 @@ using WinTimer = System.Windows.Forms.Timer;
 
 namespace DllLiveViewMan.Tests
 {
-    /// <summary>Jobs 13 to 20: full screen, layout sequence, sequence popup, hide and show, login and menu lock, audio broadcast, POS mode and mini VMM.</summary>
+    /// <summary>Full screen, layout sequence, sequence popup, hide and show, login and menu lock, audio broadcast, POS mode and mini VMM.</summary>
     public class ModeTests
     {
         private static readonly Guid[] Cam = SampleSite.CameraID;

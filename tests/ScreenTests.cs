@@ -17,7 +17,7 @@ using Xunit;
 
 namespace DllLiveViewMan.Tests
 {
-    /// <summary>Jobs 10-12, 21-24, 27 and 29-31: replies, requests, keys, controller, panorama, PTZ, monitors, window and service.</summary>
+    /// <summary>Replies, requests, keys, controller, panorama, PTZ, monitors, window and service.</summary>
     public class ScreenTests
     {
         private const int WM_KEYDOWN = 0x100, WM_KEYUP = 0x101, WM_SYSKEYDOWN = 0x104, WM_SYSKEYUP = 0x105;

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace DllLiveViewMan.Tests
 {
-    /// <summary>Jobs 1 to 5: open, system data, login, the restored environment, logout and close.</summary>
+    /// <summary>Open, system data, login, the restored environment, logout and close.</summary>
     public class StartTests
     {
         [Fact]
