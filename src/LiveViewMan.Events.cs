@@ -418,8 +418,8 @@ namespace DllLiveViewMan
 
             Req.m_lstData.Add(ptz);
 
-            // bPtzMovePending marks a move as pending; camera reports do not redraw the area until
-            // CheckMovePos sees the camera reach the target.
+            // While a move is pending, camera reports do not redraw the area until CheckMovePos
+            // sees the camera reach the target.
             bPtzMovePending = true;
 
             Request(ref Req);

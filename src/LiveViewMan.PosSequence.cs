@@ -191,7 +191,8 @@ namespace DllLiveViewMan
                 return;
 
             // changeByResponse marks a check change made by the response handling. For that one
-            // change the request path is skipped, and the last line resets the flag after each event.
+            // change the request path is skipped, and the last line resets the flag after each
+            // event.
             if (!changeByResponse && unit.GetType() == typeof(Epos))
             {
                 Epos epos = m_DataCenter.GetChannel(Guid.Parse(e.Node.Name)) as Epos;

@@ -783,8 +783,7 @@ namespace DllLiveViewMan
                                     }
                                     m_PanoramaLayoutMediator.SetPanoramaInfo(lt.Uuid);
                                     m_PanoramaLayoutMediator.SetCurrentLayout(panoramaLayout);
-                                    // An empty m_CurrentPanoramaCamUID means no panorama camera is
-                                    // running.
+                                    // An empty id means no panorama camera is running.
                                     if (m_CurrentPanoramaCamUID != System.Guid.Empty)
                                     {
                                         ReqStartAbsPTZ(m_CurrentPanoramaCamUID, false);
